@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class BackGroundMusic : MonoBehaviour
+{
+    public static BackGroundMusic _instence;
+
+    private AudioSource audioSource;
+    private void Awake()
+    {
+        _instence = this;
+    }
+    // Start is called before the first frame update
+    void Start()
+    {
+        audioSource = GetComponent<AudioSource>();
+    }
+
+    /// <summary>
+    /// 播放背景音乐
+    /// </summary>
+    public void PlayOnMusic()
+    {
+        audioSource.Play();
+    }
+
+    /// <summary>
+    /// 暂停背景音乐
+    /// </summary>
+    public void PauseMusic()
+    {
+        audioSource.Pause();
+    }
+
+    /// <summary>
+    /// 停止背景音乐
+    /// </summary>
+    public void StopMusic()
+    {
+        audioSource.Stop();
+    }
+}
