@@ -3,7 +3,6 @@ using Spine;
 using Spine.Unity;
 using UnityEngine;
 using Spine.Unity.Modules.AttachmentTools;
-using UnityEngine.SocialPlatforms.Impl;
 
 
 public class BoxSpineController : MonoBehaviour

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ReadDataStruct;
-using DataManagerStruct;
 using DataStruct;
 using UnityEngine;
 using UnityEngine.UI;

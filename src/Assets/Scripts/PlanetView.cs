@@ -137,12 +137,12 @@ public class PlanetView : MonoBehaviour {
                 GalaxyMapManage._instance.AddGalaxyMapFragment();
                 if(_is_no_first > 0)
                 {
-                    Dictionary<int,int> _temp = GalaxyMapManage._instance.GetGalaxyMapData();
-                    if(_is_no_first < _temp.Count)
+                    Dictionary<int,int> _temp_map = GalaxyMapManage._instance.GetGalaxyMapData();
+                    if(_is_no_first < _temp_map.Count)
                     {
                         int _index = _is_no_first-1;
                         int _temp_number = 0;
-                        foreach (var item in _temp)
+                        foreach (var item in _temp_map)
                         {
                             if(_temp_number == _index)
                             {

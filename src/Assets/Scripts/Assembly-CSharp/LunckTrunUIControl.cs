@@ -17,11 +17,9 @@ using Newtonsoft.Json;
 
 using Newtonsoft.Json.Linq;
 
-using UnityEngine.Networking;
 
 
 
-using Stores;
 
 using VideoAdslib;
 

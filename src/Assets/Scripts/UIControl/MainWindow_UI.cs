@@ -132,7 +132,7 @@ public class MainWindow_UI : MonoBehaviour
                 break;
             case 7:
                 //导弹升级材料 
-                Data MissileInfo = ReadDFData._instance.GetData(_chestData.reward_id);
+                DFDataStruct MissileInfo = ReadDFData._instance.GetData(_chestData.reward_id);
                 boxobj.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("TreasureBox_UI/" + "Missile" + "/" + MissileInfo.Key);
                 break;
         }

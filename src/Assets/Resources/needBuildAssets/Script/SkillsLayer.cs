@@ -1,5 +1,4 @@
 using DataStruct;
-using GameSetupConfigration;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

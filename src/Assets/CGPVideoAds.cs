@@ -1,0 +1,5 @@
+using VideoAdslib;
+
+public class CGPVideoAds : IGPVideoAds
+{
+}

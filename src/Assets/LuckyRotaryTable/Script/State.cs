@@ -1,0 +1,7 @@
+public enum State
+{
+    None,
+    Start,
+    Prepared,
+    End
+}

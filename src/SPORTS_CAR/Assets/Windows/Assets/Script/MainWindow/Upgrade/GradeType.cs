@@ -1,0 +1,6 @@
+public enum GradeType
+{
+    NOUPGRADE,
+    UPGRADE,
+    MAXGRADE
+}

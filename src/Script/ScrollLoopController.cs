@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ReadDataStruct
+{
+    public class ScrollLoopController : MonoBehaviour
+    {
+        public void reset(int type)
+        {
+        }
+    }
+}

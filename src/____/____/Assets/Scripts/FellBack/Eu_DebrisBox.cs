@@ -1,0 +1,4 @@
+public enum Eu_DebrisBox
+{
+    B_L = 1034
+}
