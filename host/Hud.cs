@@ -5,6 +5,17 @@ using UnityEngine;
 using UnityEngine.UI;
 using static Build;
 
+/// <summary>What the canvas's builders share.</summary>
+public class Ui
+{
+    public GameObject canvas;
+    public UIScene scene;
+    public MainWindow_UI main;
+    public UIManagerData data;
+    public AddListener listener;
+    public Transform popups;
+}
+
 public static class Hud
 {
     public static GameObject Build()
@@ -35,69 +46,14 @@ public static class Hud
         s.LowerNumberText = lower.GetComponent<Text>();
         lower.SetActive(false);
 
-        Skills(s, canvas.GetComponent<AddListener>());
-        Boxes(s, main, c);
-        Popups(canvas, s, main, c);
         Buttons(s, canvas.GetComponent<AddListener>(), c);
+        Ui ui = new Ui { canvas = canvas, scene = s, main = main, data = data, listener = canvas.GetComponent<AddListener>() };
+        SkillsUI.Build(ui);
+        BoxesUI.Build(ui);
+        FightUI.Build(ui);
+        MenuUI.Build(ui);
+        BookUI.Build(ui);
         return canvas;
-    }
-
-    private static readonly string[][] SkillSlots =
-    {
-        new[] { "重磅炸弹技能", "heavyBomb", "onHeavyBomb" }, new[] { "流星雨飞弹技能", "meteorShower", "onMeteorShower" },
-        new[] { "卫星武器技能", "weaponSkill", "onWeaponSkill" }, new[] { "核弹技能", "nuclearBombSkill", "onNuclearBombSkill" },
-        new[] { "响指技能", "snapSkill", "onSnapSkill" },
-    };
-
-    /// <summary>The five skill icons: the bg_* Image named for its skill, child 0 its Button, child 1 the cooldown fill.</summary>
-    private static void Skills(UIScene s, AddListener listener)
-    {
-        Transform bar = UI("SkillBar", s.transform).transform;
-        foreach (string[] slot in SkillSlots)
-        {
-            Image bg = Add<Image>(slot[0], bar);
-            Button bt = Button("bt_" + slot[1], bg.transform);
-            Image fill = Add<Image>("br_" + slot[1], bg.transform);
-            typeof(UIScene).GetField("bg_" + slot[1]).SetValue(s, bg);
-            typeof(UIScene).GetField("bt_" + slot[1]).SetValue(s, bt);
-            typeof(UIScene).GetField("br_" + slot[1]).SetValue(s, fill);
-            bg.gameObject.SetActive(false);
-        }
-    }
-
-    /// <summary>The box column and its templates: BoxCloneObj (Image, BoxList, icon child, a Button to open it) and Box.</summary>
-    private static void Boxes(UIScene s, MainWindow_UI main, Transform c)
-    {
-        s.BoxParent = UI("BoxParent", c);
-        GameObject clone = UI("BoxCloneObj", c, typeof(Image), typeof(BoxList), typeof(Button));
-        Add<Image>("Icon", clone.transform);
-        clone.GetComponent<BoxList>()._uiscene = s;
-        Wire(clone.GetComponent<Button>(), clone.GetComponent<BoxList>(), "OpenBox");
-        clone.SetActive(false);
-        s.BoxCloneObj = clone;
-        GameObject box = UI("Box", c, typeof(Image));
-        Add<Image>("Icon", box.transform);
-        box.SetActive(false);
-        main.Box = box;
-        main.Box_Parent = UI("Box_Parent", c).GetComponent<RectTransform>();
-    }
-
-    /// <summary>The popups' parent: child 0 the mask (BoxMaskControl), then each box popup with its BoxPlaneList.</summary>
-    private static void Popups(GameObject canvas, UIScene s, MainWindow_UI main, Transform c)
-    {
-        GameObject popups = UI("PopUp", c);
-        canvas.GetComponent<AnimtionEvent>().PopUp = popups.transform;
-        GameObject mask = UI("Box_Mask", popups.transform, typeof(Image), typeof(Button), typeof(BoxMaskControl));
-        Wire(mask.GetComponent<Button>(), mask.GetComponent<BoxMaskControl>(), "Close");
-        mask.SetActive(false);
-        main.Box_Mask = mask;
-        foreach (string name in new[] { "CoinPlane", "DiamondPlane", "DaodanCar", "DobulePlane_H", "TriplePlane_H",
-                                        "StarPicturePlane", "PicturePlane", "DongFengDaodan", "OfflinePlane" })
-        {
-            GameObject p = UI(name, popups.transform, typeof(Image), typeof(BoxPlaneList));
-            p.SetActive(false);
-            typeof(UIScene).GetField(name).SetValue(s, p);
-        }
     }
 
     /// <summary>The HUD's buttons that the scene wires to AddListener in the inspector or that scripts wire in code.</summary>

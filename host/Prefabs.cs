@@ -11,6 +11,12 @@ public static class Prefabs
         GameObject.AssetMode = true;
         try
         {
+            World.RegisterPrefabs();
+            FightUI.RegisterPrefabs();
+            SkillsUI.RegisterPrefabs();
+            BoxesUI.RegisterPrefabs();
+            MenuUI.RegisterPrefabs();
+            BookUI.RegisterPrefabs();
         }
         finally { GameObject.AssetMode = false; }
     }

@@ -68,6 +68,10 @@ public static class World
             });
     }
 
+    public static void RegisterPrefabs()
+    {
+    }
+
     private static void Path(Transform parent, string name, params Vector3[] nodes)
     {
         iTweenPath p = Obj(name, parent, typeof(iTweenPath)).GetComponent<iTweenPath>();
