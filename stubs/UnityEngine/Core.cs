@@ -381,12 +381,13 @@ namespace UnityEngine
     internal static class Messages
     {
         private static readonly Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
+        private static readonly HashSet<string> lifecycle = new HashSet<string> { "Awake", "OnEnable", "Start", "FixedUpdate", "Update", "OnGUI", "OnDisable", "OnDestroy" };
         internal static MethodInfo Find(Type type, string name)
         {
             if (cache.TryGetValue((type, name), out MethodInfo m)) return m;
             for (Type t = type; t != null && m == null; t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                     .Where(x => x.Name == name && x.GetParameters().Length <= 1).OrderBy(x => x.GetParameters().Length).FirstOrDefault();
+                     .Where(x => x.Name == name && x.GetParameters().Length <= (lifecycle.Contains(name) ? 0 : 1)).OrderBy(x => x.GetParameters().Length).FirstOrDefault();
             cache[(type, name)] = m;
             return m;
         }
