@@ -14,6 +14,8 @@ public sealed class Play
     {
         Save = save ?? Path.Combine(Path.GetTempPath(), "program-test-" + Guid.NewGuid().ToString("N"));
         Console.SetOut(output);
+        // A game starts in a fresh process: the scripts' statics as a process begins them.
+        ChangePlanet.IsInit = true;
         Game.Start(Save);
     }
 

@@ -1,0 +1,59 @@
+// The fight for a planet, played through the host: taps and charged volleys, auto missiles, enemy
+// ships, conquest and the next planet.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class FightTests
+{
+    /// <summary>A save folder holding the given PlayerPrefs strings and, if given, the owned missiles (DFJsonData.json).</summary>
+    private static string Save(string prefs, string missiles = null)
+    {
+        string save = Path.Combine(Path.GetTempPath(), "program-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(save);
+        File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), "{\"s\":{" + prefs + "},\"i\":{}}");
+        if (missiles != null) File.WriteAllText(Path.Combine(save, "DFJsonData.json"), RSAEncryption.Encrypt(missiles));
+        return save;
+    }
+
+    private static long Gold { get { return PlayerDataManager._instance.GoldCoin; } }
+
+    private static int People(string shown)
+    {
+        return int.Parse(shown.Split('\n').Last(l => l.StartsWith("Canvas/StartsNumberText: ")).Substring(25), CultureInfo.InvariantCulture);
+    }
+
+    [Fact]
+    public void ATapOnThePlanetLowersItsPeopleAndPaysGold()
+    {
+        Play p = new Play();
+        p.Run("wait 9");
+        long gold = Gold;
+        string shown = p.Run("touch 360 640\nwait 1.9\nshow Canvas");
+        // Planet 1001 (180 people a unit, 5 gold a person): missile 1001's AOE 10 kills 2 people.
+        Assert.Contains("Canvas/StartsNumberText: 38", shown);
+        Assert.Contains("LowerNumberText(Clone): -2", shown);
+        Assert.Contains("RewardText(Clone)/Number: G10", shown);
+        Assert.Equal(gold + 10, Gold);
+        Assert.Equal(38, PlayerDataManager._instance.CurrentPlanetHP);
+    }
+
+    [Fact]
+    public void HoldingChargesAVolleyOnlyOnceTheGuideIsPast()
+    {
+        // During the guide (step < 9) a held finger fires one rocket when lifted.
+        Play first = new Play();
+        Assert.Equal(38, People(first.Run("wait 9\nhold 360 640 2\nwait 2.5\nshow StartsNumberText")));
+
+        Play p = new Play(Save("\"guide\":\"19\""));
+        p.Run("wait 9");
+        // 2 s held: one more rocket each 0.2 s, 9 in all, each killing 2 people; the gauge filled meanwhile.
+        Assert.Equal(40 - 9 * 2, People(p.Run("hold 360 640 2\nwait 3\nshow StartsNumberText")));
+        Assert.True(ContinuousClick._instance.FillerStrip_2.GetComponent<UnityEngine.UI.Image>().fillAmount > 0f);
+        Assert.False(ContinuousClick._instance.is_begin);
+        Assert.Equal("TouchEnd", ContinuousClick._instance.GetComponent<Animator>().GetPlayedState(0));
+    }
+}
