@@ -56,4 +56,27 @@ public class FightTests
         Assert.False(ContinuousClick._instance.is_begin);
         Assert.Equal("TouchEnd", ContinuousClick._instance.GetComponent<Animator>().GetPlayedState(0));
     }
+
+    [Fact]
+    public void AnOwnedMissileFiresByItselfAndIsListedWithItsCooldown()
+    {
+        Play p = new Play(Save("", "[{\"Key\":\"1002\",\"Level\":1,\"Piece\":0}]"));
+        string shown = p.Run("wait 9\nshow AutomaticMissile");
+        Assert.Contains("AutomaticMissile/onButton/number: 1", shown);
+        long gold = Gold;
+        // Missile 1002 fires 0.4 times a second: two rockets in 6 s, each killing 2 or 3 people.
+        int people = People(p.Run("wait 6\nshow StartsNumberText"));
+        Assert.InRange(people, 40 - 6, 40 - 4);
+        Assert.Equal(gold + 5 * (40 - people), Gold);
+        AutomaticMissileView row = AutomaticMissile._instence.missileList[0].GetComponent<AutomaticMissileView>();
+        Assert.Equal("1002", row.key);
+        Assert.Equal(2.5f, row.used_cd, 3);
+        Assert.InRange(row.progress.fillAmount, 0f, 1f);
+
+        // The list unfolded by itself a second after it filled; its button folds it away (37 px a row + 57, in 20 px steps).
+        Transform list = AutomaticMissile._instence.listParent.transform;
+        Assert.Equal(100, list.localPosition.y, 0);
+        p.Run("tap onButton\nwait 1");
+        Assert.Equal(0, list.localPosition.y, 0);
+    }
 }
