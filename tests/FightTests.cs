@@ -79,4 +79,67 @@ public class FightTests
         p.Run("tap onButton\nwait 1");
         Assert.Equal(0, list.localPosition.y, 0);
     }
+
+    [Fact]
+    public void ATappedShipIsHitDiesAndPaysItsProfit()
+    {
+        Play p = new Play();
+        p.Run("wait 9");
+        Transform ships = GameObject.Find("AirShip_Parent").transform;
+        AirShipView ship = null;
+        for (int i = 0; i < 40 && ship == null; i++)
+        {
+            p.Run("wait 0.5");
+            ship = ships.Cast<Transform>().Select(t => t.GetComponent<AirShipView>())
+                .FirstOrDefault(v => v._as_type == 1 && OnScreen(v.transform.position));
+        }
+        Assert.NotNull(ship);
+        string key = ship._air_data.Key;
+        long profit = ship._air_data.Profit;
+        long gold = Gold, people = PlayerDataManager._instance.CurrentPlanetHP;
+        for (int i = 0; i < 10 && ship != null && OnScreen(ship.transform.position); i++)
+        {
+            Vector3 s = Camera.main.WorldToScreenPoint(ship.transform.position);
+            p.Run(string.Format(CultureInfo.InvariantCulture, "touch {0} {1}\nwait 1", s.x, s.y));
+        }
+        Assert.True(ship == null, "the ship survived");
+        p.Run("wait 3");
+        // Its profit, and 5 gold a person for rockets that went on to the planet once it was gone.
+        Assert.Equal(gold + profit + 5 * (people - PlayerDataManager._instance.CurrentPlanetHP), Gold);
+        Assert.Contains("tag:AirShip", p.Log);
+        // The handbook now has it unlocked.
+        Assert.Equal(2, GalaxyMapManage._instance.IsFindOrUnlockAriShip(int.Parse(key)));
+    }
+
+    private static bool OnScreen(Vector3 world)
+    {
+        Vector3 s = Camera.main.WorldToScreenPoint(world);
+        return s.x > 100 && s.x < 620 && s.y > 100 && s.y < 1180;
+    }
+
+    [Fact]
+    public void ALandingTransportAddsItsPeopleToThePlanet()
+    {
+        // Planet 1002 sends a transport every 20 s; its people land and leave it.
+        Play p = new Play(Save("\"CurrentPlanetID\":\"1002\",\"CurrentPlanetHP\":\"100\""));
+        p.Run("wait 9");
+        TransportShipView transport = null;
+        for (int i = 0; i < 30 && transport == null; i++)
+        {
+            p.Run("wait 1");
+            transport = GameObject.Find("AirShip_Parent").GetComponentsInChildren<TransportShipView>().FirstOrDefault();
+        }
+        Assert.NotNull(transport);
+        int people = transport.GetComponent<AirShipView>()._air_data.PeopleNumber;
+        long hp = PlayerDataManager._instance.CurrentPlanetHP;
+        Transform planet = GameObject.Find("星球").transform;
+        for (int i = 0; i < 20 && transport.transform.parent != planet; i++) p.Run("wait 0.5");
+        Assert.Equal(planet, transport.transform.parent);
+        Assert.Equal(hp + people, PlayerDataManager._instance.CurrentPlanetHP);
+        // The planet that the rockets count down holds them too, or it falls with people left.
+        Assert.Equal(hp + people, PlanetView._Instance.CurrentBloodNum);
+        Assert.Contains("/HP/增加血量(Clone)/增加血量: +" + people, p.Run("show 星球"));
+        p.Run("wait 14");
+        Assert.True(transport == null, "the transport stayed");
+    }
 }

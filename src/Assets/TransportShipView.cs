@@ -50,6 +50,7 @@ public class TransportShipView : MonoBehaviour
         int _human_num = this.transform.GetComponent<AirShipView>()._air_data.PeopleNumber;
 
         PlayerDataManager._instance.UpdatePlanetHP(_human_num);
+        PlanetView._Instance.CurrentBloodNum += _human_num;
         UIManagerData.Instence.ShipAddBlood(_human_num, this.transform.Find("HP").gameObject);
     }
 
