@@ -142,4 +142,54 @@ public class FightTests
         p.Run("wait 14");
         Assert.True(transport == null, "the transport stayed");
     }
+
+    [Fact]
+    public void AConqueredPlanetLeadsToTheNextOneWhichARestartContinues()
+    {
+        Play p = new Play();
+        p.Run("wait 12");
+        // The planet's 180 people stand on it; those near a rocket's blast are blown off it.
+        Transform aliens = GameObject.Find("AIParent").transform;
+        Assert.Equal(180, aliens.childCount);
+        p.Run("touch 360 640\nwait 0.3\ntouch 360 640\nwait 0.3\ntouch 360 640\nwait 3.5");
+        Assert.InRange(aliens.childCount, 1, 179);
+        for (int i = 0; i < 30 && PlayerDataManager._instance.CurrentPlanetHP > 0; i++) p.Run("touch 360 640\nwait 0.3");
+        string won = p.Run("wait 2.5\nshow Canvas");
+        Assert.Contains("Canvas/StartsNumberText: 0", won);
+        Assert.Contains("Canvas/NextPlanetRoot/bt_tothePlanet/Text: To the next planet", won);
+        // Weapons stopped, aliens blown away, the level chest (7) and the planet's handbook chest (6) granted.
+        Assert.False(DF_28Controller._instance.IS_Shooting);
+        Assert.Equal(0, aliens.childCount);
+        Assert.Equal(new[] { 7, 6 }, ReadChestManage._instance._chest_list.Select(c => c.chest_type).ToArray());
+        Assert.False(UIManagerData.Instence.OverPlane.activeSelf);
+
+        string skin = PlanetView._Instance.CurrentPlanetSkinID;
+        string next = p.Run("tap bt_tothePlanet\nwait 7\nshow Canvas");
+        Assert.Contains("Canvas/StartsNumberText: 150", next);
+        Assert.DoesNotContain("NextPlanetRoot", next);
+        Assert.Equal("1002", PlayerDataManager._instance.CurrentPlanetID);
+        Assert.NotEqual(skin, PlanetView._Instance.CurrentPlanetSkinID);
+        Assert.True(DF_28Controller._instance.IS_Shooting);
+        Assert.True(AirShipController._instance.enabled);
+        Assert.NotEmpty(GameObject.Find("DecorativePlanetParent").GetComponentsInChildren<DecorativePlanetLogic>());
+        int people = People(p.Run("touch 360 640\nwait 2\nshow StartsNumberText"));
+        Assert.True(people < 150);
+
+        string newSkin = PlanetView._Instance.CurrentPlanetSkinID;
+        Play again = new Play(p.Save);
+        Assert.Equal(people, People(again.Run("wait 9\nshow StartsNumberText")));
+        Assert.Equal("1002", PlayerDataManager._instance.CurrentPlanetID);
+        Assert.Equal(newSkin, PlanetView._Instance.CurrentPlanetSkinID);
+    }
+
+    [Fact]
+    public void TheLastPlanetConqueredShowsTheEndPanelInstead()
+    {
+        // Planet 1004's next planet (1005) is not in the table.
+        Play p = new Play(Save("\"CurrentPlanetID\":\"1004\",\"CurrentPlanetHP\":\"1\""));
+        p.Run("wait 9\ntouch 360 640\nwait 4");
+        Assert.True(UIManagerData.Instence.OverPlane.activeInHierarchy);
+        Assert.True(UIManagerData.Instence.SuccesImage.activeInHierarchy);
+        Assert.False(UIManagerData.Instence.NextButton.activeSelf);
+    }
 }
