@@ -167,9 +167,9 @@ public static class BoxesUI
         b = s.OfflinePlane.GetComponent<BoxPlaneList>();
         t = b.transform;
         b.Offline_AD = Btn("Offline_AD", b, "OfflineLookAD", out b.RequestAdv);
-        b.DoubleRequestAdv = Label("DoubleRequestAdv", b.Offline_AD.transform);
         b.Offline_Wait_AD = UI("Offline_Wait_AD", t, typeof(Image));
         b.WaiteAdv = Label("WaiteAdv", b.Offline_Wait_AD.transform);
+        b.DoubleRequestAdv = Label("DoubleRequestAdv", b.Offline_Wait_AD.transform);
         b.DoubleWaiteAdv = Label("DoubleWaiteAdv", b.Offline_Wait_AD.transform);
         b.Offline_Sure = Btn("Offline_Sure", b, "CloseOfflinePop", out b.Comfire);
         Button("Offline_Close", t, b, "CloseOfflinePop");

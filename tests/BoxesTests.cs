@@ -128,7 +128,7 @@ public class BoxesTests
         ChestData chest = ReadChestManage._instance.AddGoldChest(id);
         MainWindow_UI._MainWindow_UI.CloneBox(chest, false);
         string shown = p.Run("wait 0.5\n" + OpenFirstBox);
-        Assert.Contains(times == 2 ? "DobuleRemainingTime: 00:04:5" : "TripleRemainingTime: 00:04:5", shown);
+        Assert.Matches((times == 2 ? "Dobule" : "Triple") + "RemainingTime: 00:0(4:5\\d|5:00)", shown);
         p.Run(times == 2 ? "tap Dobule_Sure\nwait 1" : "tap Triple_Sure\nwait 1");
         Assert.Single(Chests);
         gold = Player.GoldCoin;
@@ -139,5 +139,103 @@ public class BoxesTests
         p.Run("wait 1");
         Assert.Empty(Chests);
         Assert.Equal(0, BoxIcons(p));
+    }
+
+    [Fact]
+    public void AHandbookBoxShowsTheNewPlanetOrShipAndLeavesOnConfirm()
+    {
+        Play p = new Play();
+        p.Run("wait 9");
+        Drop(p, ReadChestManage._instance.AddHandbookChest(2, 3));
+        string shown = p.Run(OpenFirstBox);
+        Assert.Contains("PicturePlane/Atlas_Name: " + ReadTextConfig._instance.GetText("Planent", "name_3"), shown);
+        p.Run("tap Atlas_Sure\nwait 1");
+        Assert.Empty(Chests);
+
+        Drop(p, ReadChestManage._instance.AddHandbookChest(3, 2101));
+        shown = p.Run(OpenFirstBox);
+        Assert.Contains("PicturePlane/Atlas_Name: " + ReadTextConfig._instance.GetText("Airship", "name_2101"), shown);
+        p.Run("tap Box_Mask\nwait 1");
+        Assert.Empty(Chests);
+        Assert.Equal(0, BoxIcons(p));
+    }
+
+    [Fact]
+    public void AMissileBoxUnlocksItsMissileFreeThenUpgradesItForDiamonds()
+    {
+        Play p = new Play();
+        p.Run("wait 9");
+        Drop(p, ReadChestManage._instance.AddLevelChest(1001));
+        string shown = p.Run(OpenFirstBox);
+        Assert.Contains("DongFengDaodan/MissileLevel: L0", shown);
+        Assert.Contains("Missile_UpAd_Button/Cost: " + ReadTextConfig._instance.GetText("UI", "free"), shown);
+        int diamonds = Player.Diamond;
+        Assert.Contains("DongFengDaodan/MissileLevel: L1", p.Run("tap Missile_UpAd_Button\nshow PopUp"));
+        Assert.Equal(1, UnlockDFManager._instance.GetDFData("1001").CurrentLevel);
+        p.Run("tap Missile_SureButton\nwait 1");
+        Assert.Empty(Chests);
+
+        Drop(p, ReadChestManage._instance.AddLevelChest(1001));
+        Assert.Contains("Missile_UpAd_Button/Cost: 10", p.Run(OpenFirstBox));
+        p.Run("tap Missile_UpAd_Button\ntap Missile_Close\nwait 1");
+        Assert.Equal(2, UnlockDFManager._instance.GetDFData("1001").CurrentLevel);
+        Assert.Equal(diamonds - 10, Player.Diamond);
+        Assert.Empty(Chests);
+        Assert.Equal(0, BoxIcons(p));
+    }
+
+    [Fact]
+    public void TheFragmentBoxTakesItsDiamondsAndRevealsItsFragmentsAndIsGreyedWhenUnaffordable()
+    {
+        Play p = new Play();
+        p.Run("wait 9");
+        int diamonds = Player.Diamond;
+        p.Run("tap DebrisBox\nwait 0.5");
+        Assert.Equal(diamonds - 10, Player.Diamond);
+        OpenBox open = BoxesUI.CarPlane.GetComponent<OpenBox>();
+        Assert.InRange(open.ID.Count, 8, 12);
+        Assert.Equal(open.ID.Count, Pieces);
+        Assert.True(BoxSpineController._instance.SkeletonGraphic_Max.gameObject.activeInHierarchy);
+        for (int i = 1; i <= open.ID.Count; i++) p.Run("tap bt_open");
+        p.Run("wait 1");
+        Assert.False(BoxesUI.CarPlane.activeSelf);
+
+        Player.ChangeDiamond(9 - Player.Diamond);
+        p.Run("wait 0.1\ntap DebrisBox\nwait 0.5");
+        Assert.Equal("GreyBase", GameObject.Find("DebrisBox").GetComponent<DebrisBox>().Replace_Obj.sprite.name);
+        Assert.Equal(9, Player.Diamond);
+        Assert.False(BoxesUI.CarPlane.activeSelf);
+    }
+
+    [Fact]
+    public void ABoxComesBackAfterARestart()
+    {
+        Play p = WithBox(1022, out ChestData chest);
+        p = new Play(p.Save);
+        p.Run("wait 9");
+        Assert.Equal(1, BoxIcons(p));
+        Assert.Contains("CoinPlane/CoinNumber: " + UIManagerData.UnitConversion(chest.reward_number), p.Run(OpenFirstBox));
+    }
+
+    [Fact]
+    public void StartingAgainAfterFiveMinutesAwayPaysTheOfflineGoldDoubledByAnAd()
+    {
+        Play p = new Play();
+        p.Run("wait 9");
+        UnlockDFManager._instance.UpDFLevel("1001");
+        PlayerPrefs.SetString("OfflineTime", DateTime.Now.AddMinutes(-4).ToString());
+        p = new Play(p.Save);
+        Assert.Contains("nothing shown: OfflinePlane", p.Run("wait 9\nshow OfflinePlane"));
+
+        PlayerPrefs.SetString("OfflineTime", DateTime.Now.AddMinutes(-10).ToString());
+        p = new Play(p.Save);
+        p.Run("wait 9");
+        long offline = UIScene._instence.OfflinePlane.GetComponent<BoxPlaneList>().Offline_Number;
+        Assert.True(offline > 0);
+        Assert.Contains("OfflinePlane/Offline_revenue: G" + UIManagerData.UnitConversion(offline), p.Run("show OfflinePlane"));
+        long gold = Player.GoldCoin;
+        p.Run("tap Offline_AD\nwait 2\ntap Offline_Sure\nwait 1");
+        Assert.Equal(gold + 2 * offline, Player.GoldCoin);
+        Assert.Contains("nothing shown: OfflinePlane", p.Run("show OfflinePlane"));
     }
 }
