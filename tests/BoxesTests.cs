@@ -6,6 +6,7 @@ using Xunit;
 
 public class BoxesTests
 {
+    private static MainWindow_UI MainWindow_UI { get { return global::MainWindow_UI._MainWindow_UI; } }
     private static PlayerDataManager Player { get { return PlayerDataManager._instance; } }
     private static List<ChestData> Chests { get { return ReadChestManage._instance.GetALlChestData(); } }
     private static int Pieces { get { return UnlockDFManager._instance.GetAllDFData().Sum(d => d.Piece); } }
@@ -50,6 +51,23 @@ public class BoxesTests
         Assert.Equal(gold + chest.reward_number, Player.GoldCoin);
         Assert.Empty(Chests);
         Assert.Equal(0, BoxIcons(p));
+    }
+
+    [Fact]
+    public void AFailedAdShowsItsNoticeUntilTappedOnceItHasPlayedAndPaysNothing()
+    {
+        Play p = WithBox(1021, out ChestData chest);
+        long gold = Player.GoldCoin;
+        p.Run(OpenFirstBox);
+        MainWindow_UI.ADLoad();
+        UIScene._instence.CoinPlane.GetComponent<BoxPlaneList>().VedioCallBack(2, "DoubleGold");
+        Assert.True(MainWindow_UI.AD_Failed.activeInHierarchy);
+        p.Run("tap AD_Mask\nwait 1");
+        Assert.True(MainWindow_UI.AD_Failed.activeInHierarchy);
+        p.Run("wait 0.5\ntap AD_Mask\nwait 1");
+        Assert.False(MainWindow_UI.AD_Mask.activeSelf);
+        Assert.Contains("CoinPlane/CoinNumber: " + chest.reward_number, p.Run("show PopUp"));
+        Assert.Equal(gold, Player.GoldCoin);
     }
 
     [Fact]
