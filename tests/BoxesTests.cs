@@ -24,7 +24,7 @@ public class BoxesTests
 
     private static ChestData Drop(Play p, ChestData chest)
     {
-        MainWindow_UI._MainWindow_UI.StartCoroutine(MainWindow_UI._MainWindow_UI.MoveBoxBegin(Vector3.zero, chest));
+        MainWindow_UI.StartCoroutine(MainWindow_UI.MoveBoxBegin(Vector3.zero, chest));
         p.Run("wait 2");
         return chest;
     }
@@ -38,17 +38,17 @@ public class BoxesTests
     public void AGoldBoxDoubledByAnAdPaysTwiceItsGoldAndLeavesTheColumn()
     {
         Play p = WithBox(1021, out ChestData chest);
-        long gold = Player.GoldCoin;
+        long gold = Player.GoldCoin, reward = chest.reward_number;
         Assert.Equal(1, BoxIcons(p));
-        Assert.Contains("CoinPlane/CoinNumber: " + chest.reward_number, p.Run(OpenFirstBox));
+        Assert.Contains("CoinPlane/CoinNumber: " + reward, p.Run(OpenFirstBox));
 
         string shown = p.Run("tap Coin_Double_Button\nwait 2\nshow PopUp");
-        Assert.Contains("CoinPlane/CoinNumber: " + chest.reward_number, shown);
+        Assert.Contains("CoinPlane/CoinNumber: " + 2 * reward, shown);
         Assert.Contains("Coin_SureAD_Button", shown);
         Assert.Equal(gold, Player.GoldCoin);
 
         Assert.Contains("nothing shown: CoinPlane", p.Run("tap Coin_SureAD_Button\nwait 1\nshow CoinPlane"));
-        Assert.Equal(gold + chest.reward_number, Player.GoldCoin);
+        Assert.Equal(gold + 2 * reward, Player.GoldCoin);
         Assert.Empty(Chests);
         Assert.Equal(0, BoxIcons(p));
     }
@@ -144,7 +144,7 @@ public class BoxesTests
         long plain = Player.GoldCoin - gold;
 
         ChestData chest = ReadChestManage._instance.AddGoldChest(id);
-        MainWindow_UI._MainWindow_UI.CloneBox(chest, false);
+        MainWindow_UI.CloneBox(chest, false);
         string shown = p.Run("wait 0.5\n" + OpenFirstBox);
         Assert.Matches((times == 2 ? "Dobule" : "Triple") + "RemainingTime: 00:0(4:5\\d|5:00)", shown);
         p.Run(times == 2 ? "tap Dobule_Sure\nwait 1" : "tap Triple_Sure\nwait 1");
