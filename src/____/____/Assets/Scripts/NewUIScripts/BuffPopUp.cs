@@ -182,9 +182,9 @@ public class BuffPopUp : MonoBehaviour
             {
                 StopCoroutine("DownTime_2");
                 is_havaBuff = true;
-                EventDataManage._instance.AddEventBuff(3001);
+                EventDataManage._instance.AddEventBuff(3002);
                 targetTime_2 =
-                    DateTime.Parse(EventDataManage._instance.GetBuffData(3001).target_time);
+                    DateTime.Parse(EventDataManage._instance.GetBuffData(3002).target_time);
                 StartCoroutine("DownTime_2", time_2);
                 SetData();
                 onClose();
@@ -194,9 +194,9 @@ public class BuffPopUp : MonoBehaviour
             {
                 StopCoroutine("DownTime_3");
                 is_havaBuff = true;
-                EventDataManage._instance.AddEventBuff(3002);
+                EventDataManage._instance.AddEventBuff(3001);
                 targetTime_3 =
-                    DateTime.Parse(EventDataManage._instance.GetBuffData(3002).target_time);
+                    DateTime.Parse(EventDataManage._instance.GetBuffData(3001).target_time);
                 StartCoroutine("DownTime_3", time_3);
                 SetData();
                 onClose();
