@@ -1,0 +1,191 @@
+using System;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuTests
+{
+    private static int Diamonds { get { return PlayerDataManager._instance.Diamond; } }
+
+    [Fact]
+    public void AWheelSpinAfterAnAdPaysTheJackpotOrAGoldChestAndCountsTheMisses()
+    {
+        var p = new Play();
+        p.Run("wait 9\ntap bt_openTrun");
+        int diamonds = Diamonds, chests = ReadChestManage._instance._chest_list.Count;
+        string output = p.Run("tap TrunButton\nwait 1.5\nshow LuckyTurn");
+        Assert.DoesNotContain("TrunButton", output);
+        output = p.Run("wait 5\nshow LuckyTurn");
+        if (Diamonds > diamonds)
+        {
+            Assert.Equal(diamonds + 3, Diamonds);
+            Assert.Equal(1, PlayerPrefs.GetInt("RangeDiamondFailedTimes", 1));
+        }
+        else
+        {
+            Assert.Equal(chests + 1, ReadChestManage._instance._chest_list.Count);
+            Assert.Contains(ReadChestManage._instance._chest_list.Last().chest_ID, new[] { 1051, 1052 });
+            Assert.Equal(2, PlayerPrefs.GetInt("RangeDiamondFailedTimes", 1));
+        }
+        Assert.Contains("TrunButton/tx_freespin: Free spin", output);
+    }
+
+    [Fact]
+    public void TheFifteenthSpinWithoutJackpotPaysTheJackpotAndStartsTheCountAgain()
+    {
+        var p = new Play();
+        p.Run("wait 9\ntap bt_openTrun");
+        PlayerPrefs.SetInt("RangeDiamondFailedTimes", 15);
+        int diamonds = Diamonds;
+        string output = p.Run("tap TrunButton\nwait 4\nshow Reward_Tips");
+        Assert.Equal(diamonds + 3, Diamonds);
+        Assert.Contains("Reward_Tips/Diamonds_tipstext: Jackpot", output);
+        Assert.Contains("Reward_Tips/Diamonds_number: 3", output);
+        Assert.Equal(1, PlayerPrefs.GetInt("RangeDiamondFailedTimes"));
+    }
+
+    [Fact]
+    public void AnUnpaidDiamondBagShowsTheToastAndGrantsNothing()
+    {
+        var p = new Play();
+        p.Run("wait 9\ntap bt_openTrun");
+        int diamonds = Diamonds;
+        string output = p.Run("tap DiamondBagButton_1\nshow NetWorkFailed/ThisLayer");
+        Assert.Contains("SDK BuyProductID 1", output);
+        Assert.Contains("NetWorkFailed/ThisLayer/NetWorkFaild: Connection failed", output);
+        Assert.Equal(diamonds, Diamonds);
+        Assert.False(MainWindow_UI._MainWindow_UI.AD_Mask.activeSelf);
+        Assert.Contains("nothing shown", p.Run("wait 2\nshow NetWorkFailed/ThisLayer"));
+    }
+
+    [Fact]
+    public void APaidDiamondBagAddsItsDiamonds()
+    {
+        var p = new Play();
+        p.Run("wait 9\ntap bt_openTrun");
+        int diamonds = Diamonds;
+        SDKFuc.TestSetPaid(true);
+        try
+        {
+            string output = p.Run("tap DiamondBagButton_4\nshow NetWorkFailed/ThisLayer");
+            Assert.Equal(diamonds + 400, Diamonds);
+            Assert.Contains("nothing shown", output);
+        }
+        finally { SDKFuc.TestSetPaid(false); }
+    }
+
+    [Fact]
+    public void ConnectingFriendsSignsInRaisesSnapAndOffersInviteAndRate()
+    {
+        var p = new Play();
+        p.Run("wait 9\ntap bt_openTrun\ntap ConnectedButton");
+        Assert.Equal(0, ReadSkillManage._instance.GetSkillData(DataStruct.Skill_Type.SNAP)._level);
+        SDKFuc.TestAllowSignIn("Ace");
+        try
+        {
+            string output = p.Run("tap ConnectedButton\nshow Friends");
+            Assert.Equal(1, ReadSkillManage._instance.GetSkillData(DataStruct.Skill_Type.SNAP)._level);
+            Assert.Contains("Friends/tx_friendsDescribe2: Ace", output);
+            Assert.DoesNotContain("ConnectedButton", output);
+            output = p.Run("tap InviteButton\ntap CommentButton");
+            Assert.Contains("SDK InviteFriend", output);
+            Assert.Contains("SDK Comment", output);
+            Assert.Equal("1", PlayerPrefs.GetString("Comments"));
+        }
+        finally { SDKFuc.TestSignIn(null); SDKFuc.TestAllowSignIn(null); }
+    }
+
+    [Fact]
+    public void HelpOpensAndClosesAndTheCloseButtonClosesThePanel()
+    {
+        var p = new Play();
+        p.Run("wait 9\ntap bt_openTrun");
+        Assert.Equal("OpenDialUI", MainWindow_UI._MainWindow_UI.Canvas_An.GetPlayedState(0));
+        Assert.Contains("HelpPlane/Help_Car_01: 2~4", p.Run("tap HelpButton_O\nshow HelpPlane"));
+        Assert.Contains("nothing shown", p.Run("tap HelpButton_C\nwait 0.5\nshow HelpPlane"));
+        string output = p.Run("tap CloseTurnButton\nshow Friends");
+        Assert.Equal("CloseDialUI", MainWindow_UI._MainWindow_UI.Canvas_An.GetPlayedState(0));
+        Assert.DoesNotContain("ConnectedButton", output);
+    }
+
+    [Fact]
+    public void ABuffCountsDownIsKeptAcrossARestartAndEnds()
+    {
+        var p = new Play();
+        p.Run("wait 9\ntap scene_button\ntap bt_buff_3\nwait 1.5");
+        Assert.Equal(2f, EventDataManage._instance.ComputeBuff(DataStruct.Buff_Type.MISSILE_DAMAGEANDRANGE, 1f));
+        string before = p.Run("tap scene_button\nshow bt_buff_3");
+        Assert.Contains("bt_buff_3/time_3: 00:09:5", before);
+        Thread.Sleep(1100);
+        Assert.NotEqual(before, p.Run("wait 1.1\nshow bt_buff_3"));
+        // As if the player had taken the buff ten minutes less a second ago.
+        DateTime end = DateTime.Now.AddSeconds(3);
+        EventDataManage._instance.GetBuffData(3001).target_time = end.ToString();
+        EventDataManage._instance.SaveData();
+
+        var again = new Play(p.Save);
+        Assert.Contains("bt_buff_3/time_3: 00:00:0", again.Run("wait 9\ntap scene_button\nshow bt_buff_3"));
+        Assert.Equal(2f, EventDataManage._instance.ComputeBuff(DataStruct.Buff_Type.MISSILE_DAMAGEANDRANGE, 1f));
+        Thread.Sleep(end - DateTime.Now + TimeSpan.FromMilliseconds(100));
+        Assert.Contains("bt_buff_3/time_3: 00:00:00", again.Run("wait 1.1\nshow bt_buff_3"));
+        Assert.Null(EventDataManage._instance.GetBuffData(3001));
+        Assert.Equal(1f, EventDataManage._instance.ComputeBuff(DataStruct.Buff_Type.MISSILE_DAMAGEANDRANGE, 1f));
+    }
+
+    [Fact]
+    public void EachBuffSlotGrantsAndCountsDownItsOwnBuff()
+    {
+        var p = new Play();
+        p.Run("wait 9\ntap scene_button\ntap bt_buff_1\nwait 1.5\ntap scene_button\ntap bt_buff_2\nwait 1.5");
+        Assert.Equal(2f, EventDataManage._instance.ComputeBuff(DataStruct.Buff_Type.MISSILE_FREQUENCY, 1f));
+        Assert.Equal(2f, EventDataManage._instance.ComputeBuff(DataStruct.Buff_Type.SKILL_CD_TIME, 1f));
+        Assert.Equal(1f, EventDataManage._instance.ComputeBuff(DataStruct.Buff_Type.MISSILE_DAMAGEANDRANGE, 1f));
+
+        var again = new Play(p.Save);
+        string output = again.Run("wait 9\ntap scene_button\nshow pop_layer");
+        Assert.Contains("bt_buff_1/time_1: 00:09:5", output);
+        Assert.Contains("bt_buff_2/time_2: 00:09:5", output);
+        Assert.Contains("bt_buff_3/time_3: 00:00:00", output);
+        Assert.Equal(2f, EventDataManage._instance.ComputeBuff(DataStruct.Buff_Type.SKILL_CD_TIME, 1f));
+    }
+
+    [Fact]
+    public void TheSlidersSetTheVolumesAndAreKeptAfterARestart()
+    {
+        var p = new Play();
+        p.Run("wait 9\ntap bt_setting\nwait 0.1\nslide music 0.8\nslide soundEffects 0.3\ntap bt_close");
+        AudioSource music = BackGroundMusic._instence.GetComponent<AudioSource>();
+        Assert.Equal(0.8f, music.volume, 3);
+        Assert.Contains(EffectSoundManager._EffectSoundManager.audioAource, s => s.Value == 2 && Math.Abs(s.Key.volume - 0.3f) < 1e-3);
+        Assert.Contains("nothing shown", p.Run("wait 0.5\nshow sp_settingLayer"));
+
+        var again = new Play(p.Save);
+        again.Run("wait 9\ntap bt_setting\nwait 0.1");
+        SettingPopUp settings = UIScene._instence.sp_settingLayer.GetComponent<SettingPopUp>();
+        Assert.Equal(0.8f, settings.music.value, 3);
+        Assert.Equal(0.3f, settings.soundEffects.value, 3);
+        Assert.Equal(0.8f, BackGroundMusic._instence.GetComponent<AudioSource>().volume, 3);
+        Assert.Contains("SDK Comment", again.Run("tap bt_comments"));
+        Assert.Equal("1", PlayerPrefs.GetString("Comments"));
+    }
+
+    [Fact]
+    public void AnEffectPlaysFromItsListAndItsSourceIsRemovedWhenItEnds()
+    {
+        var p = new Play();
+        p.Run("wait 9");
+        Assert.True(BackGroundMusic._instence.GetComponent<AudioSource>().isPlaying);
+        p.Run("tap bt_setting");
+        EffectSoundManager sounds = EffectSoundManager._EffectSoundManager;
+        AudioSource[] played = sounds.audioAource.Keys.ToArray();
+        Assert.Contains(played, s => s.isPlaying && Math.Abs(s.volume - 0.5f) < 1e-3);
+        p.Run("wait 1.2");
+        foreach (AudioSource s in played)
+        {
+            Assert.False(sounds.audioAource.ContainsKey(s));
+            Assert.DoesNotContain(s, sounds.GetComponents<AudioSource>());
+        }
+    }
+}
