@@ -1,0 +1,34 @@
+using UnityEngine;
+using Xunit;
+
+public class BookTests
+{
+    [Fact]
+    public void SignInPaysTheDayOnceAndOffersTheNextDayAfterADateChange()
+    {
+        Play p = new Play();
+        PlayerPrefs.SetString("guide", "19");   // a player past the tutorial
+        p.Run("wait 9\ntap sevenButton");
+        long gold = PlayerDataManager._instance.GoldCoin;
+        p.Run("tap SevenDayLayer/layer/receive\nwait 2");
+        Assert.Equal(gold + 500, PlayerDataManager._instance.GoldCoin);
+        Assert.Equal("1", PlayerPrefs.GetString("Receive"));
+
+        Play same = new Play(p.Save);
+        string again = same.Run("wait 9\ntap sevenButton\nshow SevenDayLayer/layer/Day1\ntap SevenDayLayer/layer/receive");
+        Assert.Contains("Day1/tx_day: Day 1", again);
+        Assert.True(SevenDayLayer._instence.GetListView()[0].receiveIco.activeSelf);
+        Assert.Contains("no button to tap: SevenDayLayer/layer/receive", again);
+        Assert.Equal(gold + 500, PlayerDataManager._instance.GoldCoin);
+
+        PlayerPrefs.SetString("SignDayTime", (int.Parse(PlayerPrefs.GetString("SignDayTime")) - 1).ToString());
+        Play next = new Play(p.Save);
+        next.Run("wait 9\ntap sevenButton");
+        Assert.False(SevenDayLayer._instence.GetListView()[1].receiveIco.activeSelf);
+        int diamonds = PlayerDataManager._instance.Diamond;
+        next.Run("tap SevenDayLayer/layer/receive\nwait 2");
+        Assert.Equal(diamonds + 10, PlayerDataManager._instance.Diamond);
+        Assert.Equal("2", PlayerPrefs.GetString("Receive"));
+        Assert.True(SevenDayLayer._instence.GetListView()[1].receiveIco.activeSelf);
+    }
+}
