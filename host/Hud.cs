@@ -48,8 +48,8 @@ public static class Hud
 
         Buttons(s, canvas.GetComponent<AddListener>(), c);
         Ui ui = new Ui { canvas = canvas, scene = s, main = main, data = data, listener = canvas.GetComponent<AddListener>() };
-        SkillsUI.Build(ui);
         BoxesUI.Build(ui);
+        SkillsUI.Build(ui);
         FightUI.Build(ui);
         MenuUI.Build(ui);
         BookUI.Build(ui);

@@ -60,10 +60,13 @@ public static class Game
 
     private static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
+    /// <summary>The active Button or Slider named NAME (or path A/B), else any active object so named; NAME#N: the N-th (from 0) of them.</summary>
     public static GameObject Find(string name)
     {
-        return AllObjects().FirstOrDefault(g => g.activeInHierarchy && (Path(g) == name || Path(g).EndsWith("/" + name) || g.name == name)
-            && (g.GetComponent<Button>() != null || g.GetComponent<Slider>() != null))
+        int hash = name.LastIndexOf('#'), nth = 0;
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash);
+        return AllObjects().Where(g => g.activeInHierarchy && (Path(g) == name || Path(g).EndsWith("/" + name) || g.name == name)
+            && (g.GetComponent<Button>() != null || g.GetComponent<Slider>() != null)).Skip(nth).FirstOrDefault()
             ?? AllObjects().FirstOrDefault(g => g.activeInHierarchy && (g.name == name || Path(g).EndsWith("/" + name)));
     }
 

@@ -108,7 +108,7 @@ public static class World
         Path(paths, "Path_MissileRain_Out", new Vector3(0, 10, -10), new Vector3(20, 20, -10));
         Path(paths, "Path_NuclearBoom", new Vector3(0, -20, -10), new Vector3(0, -6, -8));
         Path(paths, "Path_Laser_in", new Vector3(-20, 12, -10), new Vector3(0, 10, -10));
-        Path(paths, "Path_Laser_0", new Vector3(0, 10, -10), new Vector3(0, 10, -10));
+        Path(paths, "Path_Laser_0", new Vector3(-3, 1, -4), new Vector3(3, -1, -4));
         Path(paths, "Path_Laser_out", new Vector3(0, 10, -10), new Vector3(20, 12, -10));
         Path(paths, "Path_SkillShouIn", new Vector3(0, -20, -15), new Vector3(0, -4, -15));
         Path(paths, "Path_SkillShouOut", new Vector3(0, -4, -15), new Vector3(0, -20, -15));
