@@ -45,6 +45,8 @@ public class SkillsTests
             string output = p.Run("tap " + button + "\nwait 9\ntap " + button);
             Assert.True(Player.CurrentPlanetHP < people, "people " + people + " -> " + Player.CurrentPlanetHP);
             Assert.Contains("no button to tap: " + button, output);
+            float cooldown = bg.transform.GetChild(1).GetComponent<Image>().fillAmount;
+            Assert.True(cooldown > 0 && cooldown < 1, "cooldown " + cooldown);
 
             new Play(p.Save).Run("wait 9");
             Image again = (Image)typeof(UIScene).GetField(icon).GetValue(UIScene._instence);
