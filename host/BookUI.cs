@@ -44,6 +44,7 @@ public static class BookUI
         seven.receive = Button("receive", layer);
         Label("Text", seven.receive.transform);
         seven.close = Button("close", layer);
+        seven.CarPlane = BoxesUI.CarPlane;
         seven.anmParent = UI("anmParent", layer);
         for (int i = 0; i < 5; i++) Add<Image>("Gold" + i, seven.anmParent.transform);
         seven.anmParent.SetActive(false);
@@ -89,7 +90,7 @@ public static class BookUI
     }
 
     /// <summary>The tutorial's hands and texts on the canvas (describe_2 inside its background sp_descirb), and the
-    /// scene's buttons that it points at or shows.</summary>
+    /// scene's buttons that it points at or shows (the upgrades window's are wired by SkillsUI).</summary>
     private static void Guide(Guide g, UIScene s, Transform c)
     {
         g.guideHand = Add<Image>("guideHand", c);
@@ -100,6 +101,8 @@ public static class BookUI
         g.menu = s.bt_menu;
         g.galax = s.bt_Illustrations;
         g.skillLayer = s.bt_upGradeLayer;
+        g.buff = c.GetComponentInChildren<BuffPopUp>().scene_button;
+        g.Two_upGrade = s.DongFengDaodan;
     }
 
     /// <summary>The star maps TreasureBox_UI/UIPrefab/&lt;galaxy ID&gt;: one star Image per fragment of the galaxy

@@ -31,4 +31,25 @@ public class BookTests
         Assert.Equal("2", PlayerPrefs.GetString("Receive"));
         Assert.True(SevenDayLayer._instence.GetListView()[1].receiveIco.activeSelf);
     }
+
+    [Fact]
+    public void TutorialLeadsANewPlayerThroughTheUpgradesWindowStepByStep()
+    {
+        Play p = new Play();
+        Assert.Contains("sp_descirb/describe_2: Tap here to upgrade", p.Run("wait 9\nshow sp_descirb"));
+        Assert.Equal("6", PlayerPrefs.GetString("guide"));
+
+        p.Run("tap bt_upGradeLayer");
+        Assert.Equal(7, Guide._instence.step);
+        Assert.True(Guide._instence.guideHand_1.activeSelf);
+        Assert.False(Guide._instence.sp_descirb.gameObject.activeSelf);
+
+        p.Run("tap OverLordRow/button");
+        Assert.Equal(8, Guide._instence.step);
+
+        string after = p.Run("tap SkillsLayer/bt_close\nwait 1\nshow sp_descirb\nshow describe_1");
+        Assert.Equal("10", PlayerPrefs.GetString("guide"));
+        Assert.Contains("describe_2: Conquer planets to collect constellation fragments", after);
+        Assert.Contains("describe_1: Hold the screen to charge a volley", after);
+    }
 }
