@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +31,26 @@ public class BookTests
         Assert.Equal(diamonds + 10, PlayerDataManager._instance.Diamond);
         Assert.Equal("2", PlayerPrefs.GetString("Receive"));
         Assert.True(SevenDayLayer._instence.GetListView()[1].receiveIco.activeSelf);
+    }
+
+    [Fact]
+    public void SignInChestDayRevealsItsFragmentsAndKeepsThemOverARestart()
+    {
+        Play p = new Play();
+        PlayerPrefs.SetString("guide", "19");
+        PlayerPrefs.SetString("SignDay", "3");
+        PlayerPrefs.SetString("Receive", "3");
+        PlayerPrefs.SetString("SignDayTime", "1");
+        p.Run("wait 9\ntap sevenButton\ntap SevenDayLayer/layer/receive");
+        OpenBox chest = SevenDayLayer._instence.CarPlane.GetComponent<OpenBox>();
+        Assert.True(chest.gameObject.activeSelf);
+        Assert.Equal(1032, chest.type_ID);
+        int pieces = chest.ID.Count;
+        Assert.InRange(pieces, 2, 4);
+        Assert.Equal(1, chest.i);
+
+        new Play(p.Save).Run("wait 9");
+        Assert.Equal(pieces, UnlockDFManager._instance.dFJsonDataStructs.Sum(d => d.Piece));
     }
 
     [Fact]

@@ -190,6 +190,7 @@ public class SevenDayLayer : MonoBehaviour {
                     {
                         UnlockDFManager._instance.AddDFFragment(_rewards[i].ToString(), 1);
                     }
+                    UnlockDFManager._instance.SaveData();
                     CarPlane.GetComponent<OpenBox>().ID = _rewards;
                     CarPlane.GetComponent<OpenBox>().type_ID = reward.Num[0];
                     CarPlane.GetComponent<OpenBox>().i = 0;
@@ -222,6 +223,7 @@ public class SevenDayLayer : MonoBehaviour {
                         {
                             UnlockDFManager._instance.AddDFFragment(_rewards[j].ToString(), 1);
                         }
+                        UnlockDFManager._instance.SaveData();
                         CarPlane.GetComponent<OpenBox>().ID = _rewards;
                         CarPlane.GetComponent<OpenBox>().type_ID = reward.Num[i];
                         CarPlane.GetComponent<OpenBox>().i = 0;
