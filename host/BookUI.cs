@@ -13,7 +13,7 @@ public static class BookUI
     {
         SevenDay(ui.canvas.transform);
         HandBook(ui.scene, ui.canvas.transform);
-        Guide(ui.canvas.GetComponent<Guide>(), ui.scene, ui.canvas.transform);
+        Guide(ui.canvas.GetComponentInChildren<Guide>(), ui.scene, ui.canvas.transform);
     }
 
     /// <summary>The sign-in: its side button, the mask and the popup with the seven days, receive (child 0 Text),
@@ -89,14 +89,15 @@ public static class BookUI
         return b;
     }
 
-    /// <summary>The tutorial's hands and texts on the canvas (describe_2 inside its background sp_descirb), and the
+    /// <summary>The tutorial's hands and texts under its object (describe_2 inside its background sp_descirb), and the
     /// scene's buttons that it points at or shows (the upgrades window's are wired by SkillsUI).</summary>
     private static void Guide(Guide g, UIScene s, Transform c)
     {
-        g.guideHand = Add<Image>("guideHand", c);
-        g.describe_1 = Label("describe_1", c);
-        g.guideHand_1 = UI("guideHand_1", c, typeof(Image));
-        g.sp_descirb = Add<Image>("sp_descirb", c);
+        Transform t = g.transform;
+        g.guideHand = Add<Image>("guideHand", t);
+        g.describe_1 = Label("describe_1", t);
+        g.guideHand_1 = UI("guideHand_1", t, typeof(Image));
+        g.sp_descirb = Add<Image>("sp_descirb", t);
         g.describe_2 = Label("describe_2", g.sp_descirb.transform);
         g.menu = s.bt_menu;
         g.galax = s.bt_Illustrations;

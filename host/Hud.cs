@@ -20,9 +20,13 @@ public static class Hud
 {
     public static GameObject Build()
     {
+        // The tutorial: a child of the canvas (it places its hands through its parent), made first so that it has
+        // started when MainWindow_UI's Start asks it to resume a step.
+        GameObject guide = UI("Guide", null, typeof(Guide));
         GameObject canvas = UI("Canvas", null, typeof(Canvas), typeof(Animator), typeof(UIScene), typeof(UIManagerData),
-            typeof(MainWindow_UI), typeof(AddListener), typeof(AnimtionEvent), typeof(Guide), typeof(BoxSpineController), typeof(UIFit));
+            typeof(MainWindow_UI), typeof(AddListener), typeof(AnimtionEvent), typeof(BoxSpineController), typeof(UIFit));
         Transform c = canvas.transform;
+        guide.transform.SetParent(c, false);
         UIScene s = canvas.GetComponent<UIScene>();
         MainWindow_UI main = canvas.GetComponent<MainWindow_UI>();
         UIManagerData data = canvas.GetComponent<UIManagerData>();

@@ -23,7 +23,7 @@ public static class SkillsUI
         ui.listener._skillsLayer = layer;
         GameObject popUp = MissilePopUp(ui.scene, ui.popups);
         layer.missileView.GetComponent<Missise>().popUp = popUp;
-        Guide g = ui.canvas.GetComponent<Guide>();
+        Guide g = ui.canvas.GetComponentInChildren<Guide>();
         g.One_upGrade = layer.overlordView.GetComponent<OverLord>().button;
         g.One_close = layer.bt_close;
         g.Three_skills = ui.scene.bt_skills;

@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -76,23 +77,52 @@ public class BookTests
     }
 
     [Fact]
+    public void TutorialsSkillStepsEndWithTheSevenDayPopup()
+    {
+        // Back on the third planet in the middle of the tutorial, two galaxy fragments found.
+        Play p = new Play();
+        PlayerPrefs.SetString("guide", "15");
+        File.WriteAllText(Path.Combine(p.Save, "GalaxyMapJsonData.json"),
+            RSAEncryption.Encrypt("{\"type\":0,\"GalaxyMapNumber\":2,\"_planet_list\":[],\"_airShip_list\":{}}"));
+        p.Run("wait 9");
+        Assert.True(Guide._instence.guideHand_1.activeSelf);
+        p.Run("tap bt_upGradeLayer");
+        Assert.Equal(1, Guide._instence.setpSkill);
+        p.Run("tap bt_skills");
+        Assert.Equal(2, Guide._instence.setpSkill);
+        p.Run("tap SkillsRow/button");
+        Assert.Equal(3, Guide._instence.setpSkill);
+        Assert.False(Guide._instence.guideHand_1.activeSelf);
+        p.Run("tap SkillsLayer/bt_close");
+        Assert.Equal("18", PlayerPrefs.GetString("guide"));
+        Assert.True(Guide._instence.guideHand_1.activeSelf);
+
+        Assert.Contains("nothing shown: SevenDayLayer/layer", p.Run("wait 1\ntap bt_heavyBomb\nwait 5\nshow SevenDayLayer/layer"));
+        Assert.Equal("19", PlayerPrefs.GetString("guide"));
+        Assert.True(UIScene._instence.bt_menu.gameObject.activeSelf);
+        Assert.Contains("SevenDayLayer/layer/Day1/tx_day: Day 1", p.Run("wait 1.5\nshow SevenDayLayer/layer"));
+        Assert.True(SevenDayLayer._instence.sevenButton.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void HandbookShowsTheGalaxyPlanetsAndShipsThatPlayFound()
     {
         Play p = new Play();
         p.Run("wait 9");
+        // Shoot at the ships in sight until one dies, then conquer the planet and fly on to the next.
         Transform ships = GameObject.Find("AirShip_Parent").transform;
-        AirShipView ship = null;
-        for (int i = 0; i < 40 && ship == null; i++)
+        int killed = 0;
+        for (int i = 0, shots = 0; i < 80 && shots < 15 && killed == 0; i++)
         {
-            p.Run("wait 0.5");
-            ship = ships.Cast<Transform>().Select(t => t.GetComponent<AirShipView>()).FirstOrDefault(v => v._as_type == 1 && OnScreen(v));
-        }
-        int killed = int.Parse(ship._air_data.Key);
-        for (int i = 0; i < 10 && ship != null && OnScreen(ship); i++)
-        {
+            AirShipView ship = ships.Cast<Transform>().Select(t => t.GetComponent<AirShipView>()).FirstOrDefault(v => v._as_type == 1 && OnScreen(v));
+            if (ship == null) { p.Run("wait 0.5"); continue; }
+            int key = int.Parse(ship._air_data.Key);
             Vector3 s = Camera.main.WorldToScreenPoint(ship.transform.position);
             p.Run(string.Format(CultureInfo.InvariantCulture, "touch {0} {1}\nwait 1", s.x, s.y));
+            shots++;
+            if (GalaxyMapManage._instance.IsFindOrUnlockAriShip(key) == 2) killed = key;
         }
+        Assert.NotEqual(0, killed);
         for (int i = 0; i < 30 && PlayerDataManager._instance.CurrentPlanetHP > 0; i++) p.Run("touch 360 640\nwait 0.3");
         p.Run("wait 2.5\ntap bt_tothePlanet\nwait 7");
 
