@@ -17,7 +17,7 @@ public static class BookUI
     }
 
     /// <summary>The sign-in: its side button, the mask and the popup with the seven days, receive (child 0 Text),
-    /// close and the flying coins (anmParent's Images).</summary>
+    /// close and the flying coins (anmParent's Images); a gift chest opens in the shared chest UI (BoxesUI).</summary>
     private static void SevenDay(Transform c)
     {
         GameObject root = UI("SevenDayLayer", c, typeof(SevenDayLayer), typeof(Animator));
