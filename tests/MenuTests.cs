@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -7,6 +8,15 @@ using Xunit;
 
 public class MenuTests
 {
+    /// <summary>A save folder holding the given PlayerPrefs strings.</summary>
+    private static string Save(string prefs)
+    {
+        string save = Path.Combine(Path.GetTempPath(), "program-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(save);
+        File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), "{\"s\":{" + prefs + "},\"i\":{}}");
+        return save;
+    }
+
     private static int Diamonds { get { return PlayerDataManager._instance.Diamond; } }
 
     [Fact]
@@ -44,6 +54,56 @@ public class MenuTests
         Assert.Contains("Reward_Tips/Diamonds_tipstext: Jackpot", output);
         Assert.Contains("Reward_Tips/Diamonds_number: 3", output);
         Assert.Equal(1, PlayerPrefs.GetInt("RangeDiamondFailedTimes"));
+    }
+
+    /// <summary>The ships flying under AirShip_Parent by AirShipView._as_type (3 warship, 2 ship group, 4 transport).</summary>
+    private static int Ships(int type)
+    {
+        Transform parent = GameObject.Find("AirShip_Parent").transform;
+        int n = 0;
+        for (int i = 0; i < parent.childCount; i++)
+        {
+            AirShipView ship = parent.GetChild(i).GetComponent<AirShipView>();
+            if (ship != null && ship._as_type == type) n++;
+        }
+        return n;
+    }
+
+    [Fact]
+    public void EachBoostAfterAnAdBringsItsShipsAndClosesThePanel()
+    {
+        var p = new Play();
+        p.Run("wait 9");
+        Assert.True(BackGroundMusic._instence.GetComponent<AudioSource>().isPlaying);
+        p.Run("tap bt_openTrun\ntap SkillButton_1\nwait 0.5");
+        Assert.Equal(0, Ships(3));
+        p.Run("wait 1");
+        Assert.Equal(1, Ships(3));
+        Assert.Equal("CloseDialUI", MainWindow_UI._MainWindow_UI.Canvas_An.GetPlayedState(0));
+        // The warship's own music plays over the paused background music.
+        Assert.False(BackGroundMusic._instence.GetComponent<AudioSource>().isPlaying);
+        Assert.Contains(EffectSoundManager._EffectSoundManager.audioAource.Keys, s => s.loop && s.clip.name == "Sound/MUSICBIGWARPSHIP");
+
+        p.Run("tap bt_openTrun\ntap SkillButton_2\nwait 1.5");
+        Assert.Equal(3, Ships(2));
+        Transform group = GameObject.Find("AirShip_Parent").GetComponentsInChildren<AirShipView>().First(s => s._as_type == 2).transform;
+        Assert.True(group.childCount > 0);
+        p.Run("tap bt_openTrun\ntap SkillButton_3\nwait 1.5");
+        Assert.Equal(3, Ships(4));
+    }
+
+    [Fact]
+    public void ABoostTakenWhileThePlanetIsDownComesWithTheNextPlanet()
+    {
+        var p = new Play(Save("\"CurrentPlanetHP\":\"1\""));
+        p.Run("wait 9\ntouch 360 640\nwait 3");
+        Assert.Equal(0, PlayerDataManager._instance.CurrentPlanetHP);
+        p.Run("tap bt_openTrun\ntap SkillButton_1\nwait 1.5");
+        Assert.Equal(0, Ships(3));
+        Assert.True(PlayerDataManager._instance.Is_ShowBoss);
+        p.Run("tap bt_tothePlanet\nwait 7");
+        Assert.Equal("1002", PlayerDataManager._instance.CurrentPlanetID);
+        Assert.Equal(1, Ships(3));
     }
 
     [Fact]
