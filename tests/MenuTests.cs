@@ -8,12 +8,15 @@ using Xunit;
 
 public class MenuTests
 {
-    /// <summary>A save folder holding the given PlayerPrefs strings.</summary>
-    private static string Save(string prefs)
+    /// <summary>A save folder holding the given PlayerPrefs strings and, if given, the galaxy fragments won so far (one a conquest).</summary>
+    private static string Save(string prefs, int fragments = 0)
     {
         string save = Path.Combine(Path.GetTempPath(), "program-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(save);
         File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), "{\"s\":{" + prefs + "},\"i\":{}}");
+        if (fragments > 0)
+            File.WriteAllText(Path.Combine(save, "GalaxyMapJsonData.json"), RSAEncryption.Encrypt(
+                "{\"type\":0,\"GalaxyMapNumber\":" + fragments + ",\"_planet_list\":[],\"_airShip_list\":{}}"));
         return save;
     }
 
@@ -170,17 +173,29 @@ public class MenuTests
         Assert.DoesNotContain("ConnectedButton", output);
     }
 
+    /// <summary>The gold that a tap on the planet pays once its rocket lands.</summary>
+    private static long TapGold(Play p)
+    {
+        long gold = PlayerDataManager._instance.GoldCoin;
+        p.Run("touch 360 640\nwait 1.9");
+        return PlayerDataManager._instance.GoldCoin - gold;
+    }
+
     [Fact]
-    public void ABuffCountsDownIsKeptAcrossARestartAndEnds()
+    public void ABuffRaisesIncomeWhileItCountsDownIsKeptAcrossARestartAndEnds()
     {
         var p = new Play();
-        p.Run("wait 9\ntap scene_button\ntap bt_buff_3\nwait 1.5");
-        Assert.Equal(2f, EventDataManage._instance.ComputeBuff(DataStruct.Buff_Type.MISSILE_DAMAGEANDRANGE, 1f));
+        p.Run("wait 9");
+        // Missile 1001's AOE 10 kills 2 people a tap at 5 gold; "Super power" doubles damage and range: AOE 20
+        // kills 3 or 4. (No critical hits yet: they come with the galaxy's buffs, loaded from a save.)
+        Assert.Equal(10, TapGold(p));
+        p.Run("tap scene_button\ntap bt_buff_3\nwait 1.5");
+        Assert.InRange(TapGold(p), 15, 20);
         string before = p.Run("tap scene_button\nshow bt_buff_3");
         Assert.Contains("bt_buff_3/time_3: 00:09:5", before);
         Thread.Sleep(1100);
         Assert.NotEqual(before, p.Run("wait 1.1\nshow bt_buff_3"));
-        // As if the player had taken the buff ten minutes less a second ago.
+        // As if the player had taken the buff ten minutes less three seconds ago.
         DateTime end = DateTime.Now.AddSeconds(3);
         EventDataManage._instance.GetBuffData(3001).target_time = end.ToString();
         EventDataManage._instance.SaveData();
@@ -209,6 +224,37 @@ public class MenuTests
         Assert.Contains("bt_buff_2/time_2: 00:09:5", output);
         Assert.Contains("bt_buff_3/time_3: 00:00:00", output);
         Assert.Equal(2f, EventDataManage._instance.ComputeBuff(DataStruct.Buff_Type.SKILL_CD_TIME, 1f));
+    }
+
+    [Fact]
+    public void TheFifthConquestOpensTheRatePopupAndRatingClosesIt()
+    {
+        var p = new Play(Save("\"CurrentPlanetHP\":\"1\"", 4));
+        string output = p.Run("wait 9\ntouch 360 640\nwait 3\nshow CommentsPop");
+        Assert.Equal(5, GalaxyMapManage._instance._save_data.GalaxyMapNumber);
+        Assert.Contains("CommentsPop/commentsPop/lickThis: Do you like this game?", output);
+        output = p.Run("tap comments\nshow CommentsPop");
+        Assert.Contains("SDK Comment", output);
+        Assert.DoesNotContain("lickThis", output);
+        Assert.Equal("1", PlayerPrefs.GetString("Comments"));
+    }
+
+    [Fact]
+    public void TheRatePopupClosesOnCloseAndDoesNotOpenOnOtherConquestsOrOnceRated()
+    {
+        var p = new Play(Save("\"CurrentPlanetHP\":\"1\"", 4));
+        p.Run("wait 9\ntouch 360 640\nwait 3\ntap close\nwait 0.2");
+        Assert.Equal("Comments_Close", MainWindow_UI._MainWindow_UI.Canvas_An.GetPlayedState(0));
+        Assert.Contains("nothing shown", p.Run("wait 0.4\nshow commentsPop"));
+        Assert.Equal("", PlayerPrefs.GetString("Comments"));
+
+        var fourth = new Play(Save("\"CurrentPlanetHP\":\"1\"", 3));
+        Assert.Contains("nothing shown", fourth.Run("wait 9\ntouch 360 640\nwait 3\nshow commentsPop"));
+        Assert.Equal(4, GalaxyMapManage._instance._save_data.GalaxyMapNumber);
+
+        var rated = new Play(Save("\"CurrentPlanetHP\":\"1\",\"Comments\":\"1\"", 4));
+        Assert.Contains("nothing shown", rated.Run("wait 9\ntouch 360 640\nwait 3\nshow commentsPop"));
+        Assert.Equal(5, GalaxyMapManage._instance._save_data.GalaxyMapNumber);
     }
 
     [Fact]
