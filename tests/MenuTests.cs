@@ -278,11 +278,12 @@ public class MenuTests
     }
 
     [Fact]
-    public void AnEffectPlaysFromItsListAndItsSourceIsRemovedWhenItEnds()
+    public void EffectsPlayFromTheListAndAreRemovedWhenTheyEndWhileTheMusicPausesAndPlays()
     {
-        var p = new Play();
+        var p = new Play(Save("\"CurrentPlanetHP\":\"1\""));
         p.Run("wait 9");
-        Assert.True(BackGroundMusic._instence.GetComponent<AudioSource>().isPlaying);
+        AudioSource music = BackGroundMusic._instence.GetComponent<AudioSource>();
+        Assert.True(music.isPlaying);
         p.Run("tap bt_setting");
         EffectSoundManager sounds = EffectSoundManager._EffectSoundManager;
         AudioSource[] played = sounds.audioAource.Keys.ToArray();
@@ -293,5 +294,16 @@ public class MenuTests
             Assert.False(sounds.audioAource.ContainsKey(s));
             Assert.DoesNotContain(s, sounds.GetComponents<AudioSource>());
         }
+
+        // A conquest pauses the music for its own looped tune; the next planet stops that and plays the music again.
+        p.Run("tap bt_close\nwait 0.5\ntouch 360 640\nwait 3");
+        Assert.False(music.isPlaying);
+        AudioSource occupy = sounds.audioAource.Keys.Single(s => s.loop);
+        Assert.Equal("Sound/MUSICOCCUPY", occupy.clip.name);
+        p.Run("tap bt_tothePlanet\nwait 0.5");
+        Assert.False(sounds.audioAource.ContainsKey(occupy));
+        Assert.False(music.isPlaying);
+        p.Run("wait 1");
+        Assert.True(music.isPlaying);
     }
 }
