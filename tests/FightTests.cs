@@ -111,6 +111,27 @@ public class FightTests
         Assert.Equal(2, GalaxyMapManage._instance.IsFindOrUnlockAriShip(int.Parse(key)));
     }
 
+    [Fact]
+    public void AHitWarshipShowsItsHpBarAndTheDamage()
+    {
+        // The menu's first boost (after its ad) sends a warship (2301: 600 HP, size 3).
+        Play p = new Play();
+        p.Run("wait 9\ntap bt_openTrun\ntap SkillButton_1\nwait 1.5");
+        AirShipView boss = GameObject.Find("AirShip_Parent").GetComponentsInChildren<AirShipView>().Single(v => v._as_type == 3);
+        for (int i = 0; i < 20 && !OnScreen(boss.transform.position); i++) p.Run("wait 0.5");
+        string shown = "";
+        for (int t = 0; t < 3 && boss._new_bloodNum == 600; t++)
+        {
+            Vector3 s = Camera.main.WorldToScreenPoint(boss.transform.position);
+            p.Run(string.Format(CultureInfo.InvariantCulture, "touch {0} {1}", s.x, s.y));
+            for (int i = 0; i < 30 && boss._new_bloodNum == 600; i++) shown = p.Run("wait 0.1\nshow HP");
+        }
+        Assert.Equal(590, boss._new_bloodNum);
+        Assert.Contains("AirShip_2301(Clone)/HP/底图(Clone)/血量(Clone): -10", shown);
+        GameObject bar = boss.transform.Find("HP").GetComponent<ShipBlood>().Blood_Obj;
+        Assert.Equal(590f / 600f, bar.transform.GetChild(0).GetComponent<SpriteRenderer>().material.GetFloat("_BloodValue"), 4);
+    }
+
     private static bool OnScreen(Vector3 world)
     {
         Vector3 s = Camera.main.WorldToScreenPoint(world);
