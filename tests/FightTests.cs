@@ -181,10 +181,11 @@ public class FightTests
         // Weapons stopped, aliens blown away, the level chest (7) and the planet's handbook chest (6) granted.
         Assert.False(DF_28Controller._instance.IS_Shooting);
         Assert.Equal(0, aliens.childCount);
-        Assert.Equal(new[] { 7, 6 }, ReadChestManage._instance._chest_list.Select(c => c.chest_type).ToArray());
+        string skin = PlanetView._Instance.CurrentPlanetSkinID;
+        Assert.Contains(ReadChestManage._instance._chest_list, c => c.chest_type == 7 && c.chest_ID == 1001);
+        Assert.Contains(ReadChestManage._instance._chest_list, c => c.chest_type == 6 && c.reward_type == 2 && c.reward_id.ToString() == skin);
         Assert.False(UIManagerData.Instence.OverPlane.activeSelf);
 
-        string skin = PlanetView._Instance.CurrentPlanetSkinID;
         string next = p.Run("tap bt_tothePlanet\nwait 7\nshow Canvas");
         Assert.Contains("Canvas/StartsNumberText: 150", next);
         Assert.DoesNotContain("NextPlanetRoot", next);
