@@ -39,6 +39,8 @@ public class FightTests
         Assert.Contains("RewardText(Clone)/Number: G10", shown);
         Assert.Equal(gold + 10, Gold);
         Assert.Equal(38, PlayerDataManager._instance.CurrentPlanetHP);
+        p.Run("wait 3");
+        Assert.Equal(38f / 40f, UIScene._instence.NumberProgressBar.fillAmount, 2);
     }
 
     [Fact]
