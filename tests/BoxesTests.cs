@@ -251,9 +251,10 @@ public class BoxesTests
         long offline = UIScene._instence.OfflinePlane.GetComponent<BoxPlaneList>().Offline_Number;
         Assert.True(offline > 0);
         Assert.Contains("OfflinePlane/Offline_revenue: G" + UIManagerData.UnitConversion(offline), p.Run("show OfflinePlane"));
-        long gold = Player.GoldCoin;
+        long gold = Player.GoldCoin, people = Player.CurrentPlanetHP;
         p.Run("tap Offline_AD\nwait 2\ntap Offline_Sure\nwait 1");
-        Assert.Equal(gold + 2 * offline, Player.GoldCoin);
+        // Doubled, beside what the auto missile earned on the planet meanwhile.
+        Assert.Equal(gold + 2 * offline + PlanentDataMaganer._instance.used_planet_data.Profit * (people - Player.CurrentPlanetHP), Player.GoldCoin);
         Assert.Contains("nothing shown: OfflinePlane", p.Run("show OfflinePlane"));
     }
 }

@@ -16,6 +16,8 @@ public sealed class Play
         Console.SetOut(output);
         // A game starts in a fresh process: the scripts' statics as a process begins them.
         ChangePlanet.IsInit = true;
+        // The same dice every run, so that a test's play is repeatable.
+        UnityEngine.Random.InitState(1);
         Game.Start(Save);
     }
 

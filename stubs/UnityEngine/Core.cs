@@ -584,13 +584,13 @@ namespace UnityEngine
             Input.NextFrame();
             BeforeUpdate?.Invoke();
             RunStarts();
-            foreach (Component c in live.ToList()) if (Runs(c)) Messages.Call(c, "FixedUpdate");
+            Call("FixedUpdate");
             Physics.Simulate();
             RunStarts();
-            foreach (Component c in live.ToList()) if (Runs(c)) Messages.Call(c, "Update");
+            Call("Update");
             foreach (Component c in live.ToList())
             {
-                if (c.destroyed || !(c is MonoBehaviour m)) continue;
+                if (c.destroyed || !(c is MonoBehaviour m) || m.invokes.Count + m.coroutines.Count == 0) continue;
                 foreach (Invocation i in m.invokes.ToList())
                 {
                     if (i.at > Time.time + 1e-4f || !m.invokes.Contains(i)) continue;
@@ -601,10 +601,16 @@ namespace UnityEngine
                     if (!co.done && co.resumeAt <= Time.time + 1e-4f && (co.waitingFor == null || co.waitingFor.done)) Step(co);
                 m.coroutines.RemoveAll(x => x.done);
             }
-            foreach (Component c in live.ToList()) if (Runs(c)) Messages.Call(c, "OnGUI");
+            Call("OnGUI");
             foreach (KeyValuePair<float, Object> d in timedDestroys.ToList())
                 if (d.Key <= Time.time + 1e-4f) { timedDestroys.Remove(d); destroyQueue.Add(d.Value); }
             EndFrame();
+        }
+
+        /// <summary>Sends a per-frame message to every running component that has it.</summary>
+        private static void Call(string message)
+        {
+            foreach (Component c in live.ToList()) if (Messages.Find(c.GetType(), message) != null && Runs(c)) Messages.Call(c, message);
         }
 
         private static void RunStarts()
