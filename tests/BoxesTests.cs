@@ -251,9 +251,11 @@ public class BoxesTests
         long offline = UIScene._instence.OfflinePlane.GetComponent<BoxPlaneList>().Offline_Number;
         Assert.True(offline > 0);
         Assert.Contains("OfflinePlane/Offline_revenue: G" + UIManagerData.UnitConversion(offline), p.Run("show OfflinePlane"));
+        Assert.Contains("OfflinePlane/Offline_revenue: G" + UIManagerData.UnitConversion(2 * offline), p.Run("tap Offline_AD\nwait 2\nshow OfflinePlane"));
         long gold = Player.GoldCoin;
-        p.Run("tap Offline_AD\nwait 2\ntap Offline_Sure\nwait 1");
+        // The confirm button's click alone: in a frame the auto missile's hits may pay too.
+        GameObject.Find("Offline_Sure").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Assert.Equal(gold + 2 * offline, Player.GoldCoin);
-        Assert.Contains("nothing shown: OfflinePlane", p.Run("show OfflinePlane"));
+        Assert.Contains("nothing shown: OfflinePlane", p.Run("wait 1\nshow OfflinePlane"));
     }
 }
