@@ -251,10 +251,11 @@ public class BoxesTests
         long offline = UIScene._instence.OfflinePlane.GetComponent<BoxPlaneList>().Offline_Number;
         Assert.True(offline > 0);
         Assert.Contains("OfflinePlane/Offline_revenue: G" + UIManagerData.UnitConversion(offline), p.Run("show OfflinePlane"));
-        long gold = Player.GoldCoin, people = Player.CurrentPlanetHP;
-        p.Run("tap Offline_AD\nwait 2\ntap Offline_Sure\nwait 1");
-        // Doubled, beside what the auto missile earned on the planet meanwhile.
-        Assert.Equal(gold + 2 * offline + PlanentDataMaganer._instance.used_planet_data.Profit * (people - Player.CurrentPlanetHP), Player.GoldCoin);
-        Assert.Contains("nothing shown: OfflinePlane", p.Run("show OfflinePlane"));
+        Assert.Contains("OfflinePlane/Offline_revenue: G" + UIManagerData.UnitConversion(2 * offline), p.Run("tap Offline_AD\nwait 2\nshow OfflinePlane"));
+        long gold = Player.GoldCoin;
+        // The confirm button's click alone: in a frame the auto missile's hits may pay too.
+        GameObject.Find("Offline_Sure").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.Equal(gold + 2 * offline, Player.GoldCoin);
+        Assert.Contains("nothing shown: OfflinePlane", p.Run("wait 1\nshow OfflinePlane"));
     }
 }
