@@ -76,7 +76,8 @@ public static class Game
         Button b = g == null ? null : g.GetComponent<Button>();
         if (b == null || !b.enabled || !b.interactable) { Console.WriteLine("no button to tap: " + name); PlayerLoop.Frame(); return; }
         EventSystem.current.currentSelectedGameObject = g;
-        b.onClick.Invoke();
+        try { b.onClick.Invoke(); }
+        catch (Exception e) { Debug.LogException(e); }
         PlayerLoop.Frame();
     }
 
@@ -93,7 +94,8 @@ public static class Game
         GameObject g = Find(name);
         Slider s = g == null ? null : g.GetComponent<Slider>();
         if (s == null) { Console.WriteLine("no slider: " + name); return; }
-        s.value = value;
+        try { s.value = value; }
+        catch (Exception e) { Debug.LogException(e); }
         PlayerLoop.Frame();
     }
 
