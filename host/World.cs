@@ -154,8 +154,8 @@ public static class World
             Path(paths, "PlanetIn_Decorate_" + (i + 1), DecoStart(i), rest);
             Path(paths, "PlanetOut_Decorate_" + (i + 1), rest, new Vector3(-45 + 30 * i, -40, 25));
         }
-        // Ships cross the screen, from just off one side to just off the other, in front of the planet
-        // (near and middle) or above and below it (distant).
+        // Ships cross the screen from just off one side to just off the other, in front of the planet
+        // (near, middle, distant: nearer the planet), so that rockets from below reach them.
         for (int i = 1; i <= 10; i++)
         {
             float y = -8 + 1.8f * (i - 1);
@@ -168,8 +168,8 @@ public static class World
         }
         for (int i = 1; i <= 11; i++)
         {
-            float y = (i % 2 == 0 ? 1 : -1) * (6.5f + 0.6f * (i / 2));
-            Path(paths, "AS_Path_Distant_" + i, new Vector3(-13, y, 4), new Vector3(0, y, 0), new Vector3(13, y, 4));
+            float y = -10 + 2 * (i - 1);
+            Path(paths, "AS_Path_Distant_" + i, new Vector3(-11, y, -6), new Vector3(0, y + 1, -6.5f), new Vector3(11, y, -6));
         }
         for (int i = 1; i <= 6; i++)
         {
