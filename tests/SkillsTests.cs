@@ -91,6 +91,7 @@ public class SkillsTests
     {
         Play p = new Play();
         p.Run("wait 9");
+        Assert.Equal(10f, ManualRocketAttack(p));
         long gold = Player.GoldCoin;
         string shown = p.Run("tap bt_upGradeLayer\nwait 0.5\nshow ly_overlord");
         Assert.Contains("OverLordRow/name: Missile damage", shown);
@@ -103,16 +104,42 @@ public class SkillsTests
         Assert.Contains("OverLordRow(Clone)/name: Missile range", shown);
         Assert.Contains("bt_unlockSkills/tx_unlockSkills: Upgrade to Lv. 3 Overlord G5K", shown);
 
-        Assert.Equal(10f, OverlordDataManage._instance.ComputeBuff(DataStruct.Buff_Type.MISSILE_DAMAGE, 10f));
         shown = p.Run("tap OverLordRow/button\nwait 0.2\nshow OverLordRow");
         Assert.Equal(gold - 1100, Player.GoldCoin);
         Assert.Equal(1, OverlordDataManage._instance.GetAllOverLordData()[2001]);
         Assert.Contains("OverLordRow/level: L1", shown);
         Assert.Contains("OverLordRow/button/tx_gold: G300", shown);
-        Assert.Equal(11f, OverlordDataManage._instance.ComputeBuff(DataStruct.Buff_Type.MISSILE_DAMAGE, 10f), 3);
 
         p.Run("tap bt_close\nwait 1");
         Assert.False(SkillsLayer._instence._mask.interactable);
+        Assert.Equal(11f, ManualRocketAttack(p));
+    }
+
+    /// <summary>The attack of the missile that a tap on the planet fires.</summary>
+    private static float ManualRocketAttack(Play p)
+    {
+        p.Run("touch 360 640");
+        float attack = GameObject.Find("DF_28Parent").GetComponentsInChildren<RocketView>().Last(r => r._type == 2)._attack;
+        p.Run("wait 3");
+        return attack;
+    }
+
+    [Fact]
+    public void TheSnapCutsATenthOfThePeopleAndOfEachShipsHealth()
+    {
+        Play p = Veteran();
+        SDKFuc.TestAllowSignIn("tester");
+        try { p.Run(OpenSkillsTab + "\ntap SkillsRow(Clone)/button#3\nwait 0.2\ntap bt_close"); }
+        finally { SDKFuc.TestSignIn(null); }
+        Transform ships = GameObject.Find("AirShip_Parent").transform;
+        for (int i = 0; i < 20 && ships.childCount == 0; i++) p.Run("wait 0.5");
+        AirShipView ship = ships.GetChild(0).GetComponent<AirShipView>();
+        float health = ship._new_bloodNum;
+        long people = Player.CurrentPlanetHP;
+
+        p.Run("tap bt_snapSkill\nwait 1.2");
+        Assert.Equal(people - people / 10, Player.CurrentPlanetHP);
+        Assert.Equal(health - (long)System.Math.Round(health * 0.1f), ship._new_bloodNum);
     }
 
     [Fact]
@@ -136,12 +163,26 @@ public class SkillsTests
         Assert.Contains("MissilePopUp/progress: 0/10", shown);
         Assert.Contains("MissilePopUp/tx_missile_card: Not enough fragments", shown);
         Assert.Contains("MissileRow/progress: 0/10", p.Run("show ly_missile"));
+        Assert.True(Fires(p, "1002", 20f));
 
         UnlockDFManager._instance.AddDFFragment("1002", 12);
         p.Run("tap Box_Mask\nwait 1\ntap bt_missile\nwait 0.2\ntap MissileRow/button\nwait 0.2\ntap bt_upGrade\nwait 0.2");
         Assert.Equal(2, Missile("1002").Level);
         Assert.Equal(2, Missile("1002").Piece);
         Assert.Equal(30f, UnlockDFManager._instance.GetDFData("1002").CurrentAttack);
+        Assert.True(Fires(p, "1002", 30f));
+    }
+
+    /// <summary>Whether, within 8 s, the launchers fire a rocket of missile <paramref name="key"/> with that attack.</summary>
+    private static bool Fires(Play p, string key, float attack)
+    {
+        for (int i = 0; i < 80; i++)
+        {
+            p.Run("wait 0.1");
+            if (GameObject.Find("DF_28Parent").GetComponentsInChildren<RocketView>().Any(r => r.name == "Rocket_" + key + "(Clone)" && r._attack == attack))
+                return true;
+        }
+        return false;
     }
 
     [Fact]

@@ -62,7 +62,7 @@ public class SkillShou : MonoBehaviour {
         foreach(GameObject _obj in _list){
             AirShipView _tempView = _obj.GetComponent<AirShipView>();
             long _damageValue = Convert.ToInt64(_tempView._new_bloodNum * skillTable.Attack * 0.01f);
-            _obj.GetComponent<AirShipView>().changeBloodNum(_damageValue,3,_obj.transform.position, false);
+            _obj.GetComponent<AirShipView>().changeBloodNum(-_damageValue,3,_obj.transform.position, false);
         }
         //飞机爆炸
         GameObject.Find("AIParent").BroadcastMessage("BoobAllAioles");
