@@ -16,5 +16,11 @@ public class StartTests
         Assert.Contains("Canvas/DiamondText: 888.8M", hud);
         Assert.Contains("Canvas/StartsNumberText: 40", hud);
         Assert.Contains("Canvas/tx_Level: L", hud);
+
+        p.Run("touch 360 640\nwait 2");
+        string people = UIScene._instence.StartsNumberText.text;
+        Assert.NotEqual("40", people);
+        Play again = new Play(p.Save);
+        Assert.Contains("Canvas/StartsNumberText: " + people, again.Run("wait 9\nshow Canvas"));
     }
 }
