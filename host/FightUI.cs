@@ -73,6 +73,8 @@ public static class FightUI
         GameObject root = UI("NextPlanetRoot", c);
         data.NextPlanetRoot = root;
         data.SuccesImage = UI("SuccesImage", root.transform, typeof(Image));
+        s.tx_occupy_title = Label("tx_occupy_title", data.SuccesImage.transform);
+        s.tx_occupy_next = Label("tx_occupy_next", data.SuccesImage.transform);
         GameObject next = s.bt_tothePlanet.gameObject;
         next.transform.SetParent(root.transform, false);
         Label("Text", next.transform);

@@ -16,12 +16,34 @@ public class Ui
     public Transform popups;
 }
 
+/// <summary>Stands in for the canvas's layer-0 clips that slide the menu and the handbook on and off
+/// the screen: records which of them is on, so that the host shows only what the screen shows.</summary>
+public class PanelClips : MonoBehaviour
+{
+    public static readonly string[] Panels = { "LunckTrunUIControl", "Illustrations" };
+    public static string Open;
+
+    private void EnterMainLevel() { Open = null; }
+    private void OpenDialUI() { Open = "LunckTrunUIControl"; }
+    private void CloseDialUI() { Open = null; }
+    private void OpenBookUI() { Open = "Illustrations"; }
+    private void CloseBookUI() { Open = null; }
+
+    public static void Register()
+    {
+        foreach (string state in new[] { "EnterMainLevel", "OpenDialUI", "CloseDialUI", "OpenBookUI", "CloseBookUI" })
+            Animator.AddStateEvent(state, state, 0);
+    }
+}
+
 public static class Hud
 {
     public static GameObject Build()
     {
         GameObject canvas = UI("Canvas", null, typeof(Canvas), typeof(Animator), typeof(UIScene), typeof(UIManagerData),
-            typeof(MainWindow_UI), typeof(AddListener), typeof(AnimtionEvent), typeof(Guide), typeof(BoxSpineController), typeof(UIFit));
+            typeof(MainWindow_UI), typeof(AddListener), typeof(AnimtionEvent), typeof(Guide), typeof(BoxSpineController), typeof(UIFit), typeof(PanelClips));
+        PanelClips.Open = null;
+        PanelClips.Register();
         Transform c = canvas.transform;
         UIScene s = canvas.GetComponent<UIScene>();
         MainWindow_UI main = canvas.GetComponent<MainWindow_UI>();

@@ -109,6 +109,9 @@ public static class MenuUI
         d.Help_Car_02 = Label("Help_Car_02", d.HelpPlane.transform);
         d.Help_Car_03 = Label("Help_Car_03", d.HelpPlane.transform);
         d.HelpButton_C = Button("HelpButton_C", d.HelpPlane.transform);
+        ui.scene.tx_help_name = Label("tx_help_name", d.HelpPlane.transform);
+        ui.scene.tx_help_explain = Label("tx_help_explain", d.HelpPlane.transform);
+        ui.scene.tx_help_sure = Label("tx_help_sure", d.HelpButton_C.transform);
         d.HelpPlane.SetActive(false);
     }
 

@@ -107,11 +107,19 @@ public static class Game
         var sb = new System.Text.StringBuilder();
         foreach (GameObject g in AllObjects())
         {
-            if (!g.activeInHierarchy || (under != null && !IsUnder(g, under))) continue;
+            if (!g.activeInHierarchy || (under != null && !IsUnder(g, under)) || OffScreen(g)) continue;
             foreach (Text t in g.GetComponents<Text>()) if (t.enabled && !string.IsNullOrEmpty(t.text)) sb.Append(Path(g) + ": " + t.text.Replace("\n", " ") + "\n");
             foreach (TextMesh t in g.GetComponents<TextMesh>()) if (!string.IsNullOrEmpty(t.text)) sb.Append(Path(g) + ": " + t.text.Replace("\n", " ") + "\n");
         }
         return sb.ToString();
+    }
+
+    /// <summary>Under a panel that its clip has slid off the screen.</summary>
+    private static bool OffScreen(GameObject g)
+    {
+        for (Transform t = g.transform; t != null; t = t.parent)
+            if (Array.IndexOf(PanelClips.Panels, t.name) >= 0 && t.name != PanelClips.Open) return true;
+        return false;
     }
 
     private static bool IsUnder(GameObject g, GameObject root)
