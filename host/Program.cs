@@ -1,8 +1,8 @@
 // The start: does the Unity player's part for Program. It builds the scenes and prefabs in code
-// (host/Scenes*.cs, host/Prefabs.cs), runs the frames, takes commands from standard input, one a line,
+// (host/Scenes.cs and the builders it calls, host/Prefabs.cs), runs the frames, takes commands from standard input, one a line,
 // and prints what the screen shows.
 //   wait S        play S seconds
-//   tap NAME      press the active Button on the object NAME (or path A/B)
+//   tap NAME      press the active Button on the object NAME (or path A/B; NAME#N: the N-th of them, from 0)
 //   touch X Y     a finger down and up at screen point X Y
 //   hold X Y S    a finger held at X Y for S seconds, then lifted
 //   slide NAME V  set the Slider on NAME to V, firing its change
