@@ -1,8 +1,8 @@
 // The start: does the Unity player's part for Program. It builds the scenes and prefabs in code
-// (host/Scenes*.cs, host/Prefabs.cs), runs the frames, takes commands from standard input, one a line,
+// (host/Scenes.cs and the builders it calls, host/Prefabs.cs), runs the frames, takes commands from standard input, one a line,
 // and prints what the screen shows.
 //   wait S        play S seconds
-//   tap NAME      press the active Button on the object NAME (or path A/B)
+//   tap NAME      press the active Button on the object NAME (or path A/B; NAME#N: the N-th of them, from 0)
 //   touch X Y     a finger down and up at screen point X Y
 //   hold X Y S    a finger held at X Y for S seconds, then lifted
 //   slide NAME V  set the Slider on NAME to V, firing its change
@@ -76,7 +76,8 @@ public static class Game
         Button b = g == null ? null : g.GetComponent<Button>();
         if (b == null || !b.enabled || !b.interactable) { Console.WriteLine("no button to tap: " + name); PlayerLoop.Frame(); return; }
         EventSystem.current.currentSelectedGameObject = g;
-        b.onClick.Invoke();
+        try { b.onClick.Invoke(); }
+        catch (Exception e) { Debug.LogException(e); }
         PlayerLoop.Frame();
     }
 
@@ -93,7 +94,8 @@ public static class Game
         GameObject g = Find(name);
         Slider s = g == null ? null : g.GetComponent<Slider>();
         if (s == null) { Console.WriteLine("no slider: " + name); return; }
-        s.value = value;
+        try { s.value = value; }
+        catch (Exception e) { Debug.LogException(e); }
         PlayerLoop.Frame();
     }
 
@@ -105,11 +107,19 @@ public static class Game
         var sb = new System.Text.StringBuilder();
         foreach (GameObject g in AllObjects())
         {
-            if (!g.activeInHierarchy || (under != null && !IsUnder(g, under))) continue;
+            if (!g.activeInHierarchy || (under != null && !IsUnder(g, under)) || OffScreen(g)) continue;
             foreach (Text t in g.GetComponents<Text>()) if (t.enabled && !string.IsNullOrEmpty(t.text)) sb.Append(Path(g) + ": " + t.text.Replace("\n", " ") + "\n");
             foreach (TextMesh t in g.GetComponents<TextMesh>()) if (!string.IsNullOrEmpty(t.text)) sb.Append(Path(g) + ": " + t.text.Replace("\n", " ") + "\n");
         }
         return sb.ToString();
+    }
+
+    /// <summary>Under a panel that its clip has slid off the screen.</summary>
+    private static bool OffScreen(GameObject g)
+    {
+        for (Transform t = g.transform; t != null; t = t.parent)
+            if (Array.IndexOf(PanelClips.Panels, t.name) >= 0 && t.name != PanelClips.Open) return true;
+        return false;
     }
 
     private static bool IsUnder(GameObject g, GameObject root)

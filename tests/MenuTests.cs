@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -7,6 +8,18 @@ using Xunit;
 
 public class MenuTests
 {
+    /// <summary>A save folder holding the given PlayerPrefs strings and, if given, the galaxy fragments won so far (one a conquest).</summary>
+    private static string Save(string prefs, int fragments = 0)
+    {
+        string save = Path.Combine(Path.GetTempPath(), "program-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(save);
+        File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), "{\"s\":{" + prefs + "},\"i\":{}}");
+        if (fragments > 0)
+            File.WriteAllText(Path.Combine(save, "GalaxyMapJsonData.json"), RSAEncryption.Encrypt(
+                "{\"type\":0,\"GalaxyMapNumber\":" + fragments + ",\"_planet_list\":[],\"_airShip_list\":{}}"));
+        return save;
+    }
+
     private static int Diamonds { get { return PlayerDataManager._instance.Diamond; } }
 
     [Fact]
@@ -44,6 +57,56 @@ public class MenuTests
         Assert.Contains("Reward_Tips/Diamonds_tipstext: Jackpot", output);
         Assert.Contains("Reward_Tips/Diamonds_number: 3", output);
         Assert.Equal(1, PlayerPrefs.GetInt("RangeDiamondFailedTimes"));
+    }
+
+    /// <summary>The ships flying under AirShip_Parent by AirShipView._as_type (3 warship, 2 ship group, 4 transport).</summary>
+    private static int Ships(int type)
+    {
+        Transform parent = GameObject.Find("AirShip_Parent").transform;
+        int n = 0;
+        for (int i = 0; i < parent.childCount; i++)
+        {
+            AirShipView ship = parent.GetChild(i).GetComponent<AirShipView>();
+            if (ship != null && ship._as_type == type) n++;
+        }
+        return n;
+    }
+
+    [Fact]
+    public void EachBoostAfterAnAdBringsItsShipsAndClosesThePanel()
+    {
+        var p = new Play();
+        p.Run("wait 9");
+        Assert.True(BackGroundMusic._instence.GetComponent<AudioSource>().isPlaying);
+        p.Run("tap bt_openTrun\ntap SkillButton_1\nwait 0.5");
+        Assert.Equal(0, Ships(3));
+        p.Run("wait 1");
+        Assert.Equal(1, Ships(3));
+        Assert.Equal("CloseDialUI", MainWindow_UI._MainWindow_UI.Canvas_An.GetPlayedState(0));
+        // The warship's own music plays over the paused background music.
+        Assert.False(BackGroundMusic._instence.GetComponent<AudioSource>().isPlaying);
+        Assert.Contains(EffectSoundManager._EffectSoundManager.audioAource.Keys, s => s.loop && s.clip.name == "Sound/MUSICBIGWARPSHIP");
+
+        p.Run("tap bt_openTrun\ntap SkillButton_2\nwait 1.5");
+        Assert.Equal(3, Ships(2));
+        Transform group = GameObject.Find("AirShip_Parent").GetComponentsInChildren<AirShipView>().First(s => s._as_type == 2).transform;
+        Assert.True(group.childCount > 0);
+        p.Run("tap bt_openTrun\ntap SkillButton_3\nwait 1.5");
+        Assert.Equal(3, Ships(4));
+    }
+
+    [Fact]
+    public void ABoostTakenWhileThePlanetIsDownComesWithTheNextPlanet()
+    {
+        var p = new Play(Save("\"CurrentPlanetHP\":\"1\""));
+        p.Run("wait 9\ntouch 360 640\nwait 3");
+        Assert.Equal(0, PlayerDataManager._instance.CurrentPlanetHP);
+        p.Run("tap bt_openTrun\ntap SkillButton_1\nwait 1.5");
+        Assert.Equal(0, Ships(3));
+        Assert.True(PlayerDataManager._instance.Is_ShowBoss);
+        p.Run("tap bt_tothePlanet\nwait 7");
+        Assert.Equal("1002", PlayerDataManager._instance.CurrentPlanetID);
+        Assert.Equal(1, Ships(3));
     }
 
     [Fact]
@@ -110,17 +173,29 @@ public class MenuTests
         Assert.DoesNotContain("ConnectedButton", output);
     }
 
+    /// <summary>The gold that a tap on the planet pays once its rocket lands.</summary>
+    private static long TapGold(Play p)
+    {
+        long gold = PlayerDataManager._instance.GoldCoin;
+        p.Run("touch 360 640\nwait 1.9");
+        return PlayerDataManager._instance.GoldCoin - gold;
+    }
+
     [Fact]
-    public void ABuffCountsDownIsKeptAcrossARestartAndEnds()
+    public void ABuffRaisesIncomeWhileItCountsDownIsKeptAcrossARestartAndEnds()
     {
         var p = new Play();
-        p.Run("wait 9\ntap scene_button\ntap bt_buff_3\nwait 1.5");
-        Assert.Equal(2f, EventDataManage._instance.ComputeBuff(DataStruct.Buff_Type.MISSILE_DAMAGEANDRANGE, 1f));
+        p.Run("wait 9");
+        // Missile 1001's AOE 10 kills 2 people a tap at 5 gold; "Super power" doubles damage and range: AOE 20
+        // kills 3 or 4. (No critical hits yet: they come with the galaxy's buffs, loaded from a save.)
+        Assert.Equal(10, TapGold(p));
+        p.Run("tap scene_button\ntap bt_buff_3\nwait 1.5");
+        Assert.InRange(TapGold(p), 15, 20);
         string before = p.Run("tap scene_button\nshow bt_buff_3");
         Assert.Contains("bt_buff_3/time_3: 00:09:5", before);
         Thread.Sleep(1100);
         Assert.NotEqual(before, p.Run("wait 1.1\nshow bt_buff_3"));
-        // As if the player had taken the buff ten minutes less a second ago.
+        // As if the player had taken the buff ten minutes less three seconds ago.
         DateTime end = DateTime.Now.AddSeconds(3);
         EventDataManage._instance.GetBuffData(3001).target_time = end.ToString();
         EventDataManage._instance.SaveData();
@@ -152,6 +227,37 @@ public class MenuTests
     }
 
     [Fact]
+    public void TheFifthConquestOpensTheRatePopupAndRatingClosesIt()
+    {
+        var p = new Play(Save("\"CurrentPlanetHP\":\"1\"", 4));
+        string output = p.Run("wait 9\ntouch 360 640\nwait 3\nshow CommentsPop");
+        Assert.Equal(5, GalaxyMapManage._instance._save_data.GalaxyMapNumber);
+        Assert.Contains("CommentsPop/commentsPop/lickThis: Do you like this game?", output);
+        output = p.Run("tap comments\nshow CommentsPop");
+        Assert.Contains("SDK Comment", output);
+        Assert.DoesNotContain("lickThis", output);
+        Assert.Equal("1", PlayerPrefs.GetString("Comments"));
+    }
+
+    [Fact]
+    public void TheRatePopupClosesOnCloseAndDoesNotOpenOnOtherConquestsOrOnceRated()
+    {
+        var p = new Play(Save("\"CurrentPlanetHP\":\"1\"", 4));
+        p.Run("wait 9\ntouch 360 640\nwait 3\ntap close\nwait 0.2");
+        Assert.Equal("Comments_Close", MainWindow_UI._MainWindow_UI.Canvas_An.GetPlayedState(0));
+        Assert.Contains("nothing shown", p.Run("wait 0.4\nshow commentsPop"));
+        Assert.Equal("", PlayerPrefs.GetString("Comments"));
+
+        var fourth = new Play(Save("\"CurrentPlanetHP\":\"1\"", 3));
+        Assert.Contains("nothing shown", fourth.Run("wait 9\ntouch 360 640\nwait 3\nshow commentsPop"));
+        Assert.Equal(4, GalaxyMapManage._instance._save_data.GalaxyMapNumber);
+
+        var rated = new Play(Save("\"CurrentPlanetHP\":\"1\",\"Comments\":\"1\"", 4));
+        Assert.Contains("nothing shown", rated.Run("wait 9\ntouch 360 640\nwait 3\nshow commentsPop"));
+        Assert.Equal(5, GalaxyMapManage._instance._save_data.GalaxyMapNumber);
+    }
+
+    [Fact]
     public void TheSlidersSetTheVolumesAndAreKeptAfterARestart()
     {
         var p = new Play();
@@ -172,11 +278,12 @@ public class MenuTests
     }
 
     [Fact]
-    public void AnEffectPlaysFromItsListAndItsSourceIsRemovedWhenItEnds()
+    public void EffectsPlayFromTheListAndAreRemovedWhenTheyEndWhileTheMusicPausesAndPlays()
     {
-        var p = new Play();
+        var p = new Play(Save("\"CurrentPlanetHP\":\"1\""));
         p.Run("wait 9");
-        Assert.True(BackGroundMusic._instence.GetComponent<AudioSource>().isPlaying);
+        AudioSource music = BackGroundMusic._instence.GetComponent<AudioSource>();
+        Assert.True(music.isPlaying);
         p.Run("tap bt_setting");
         EffectSoundManager sounds = EffectSoundManager._EffectSoundManager;
         AudioSource[] played = sounds.audioAource.Keys.ToArray();
@@ -187,5 +294,16 @@ public class MenuTests
             Assert.False(sounds.audioAource.ContainsKey(s));
             Assert.DoesNotContain(s, sounds.GetComponents<AudioSource>());
         }
+
+        // A conquest pauses the music for its own looped tune; the next planet stops that and plays the music again.
+        p.Run("tap bt_close\nwait 0.5\ntouch 360 640\nwait 3");
+        Assert.False(music.isPlaying);
+        AudioSource occupy = sounds.audioAource.Keys.Single(s => s.loop);
+        Assert.Equal("Sound/MUSICOCCUPY", occupy.clip.name);
+        p.Run("tap bt_tothePlanet\nwait 0.5");
+        Assert.False(sounds.audioAource.ContainsKey(occupy));
+        Assert.False(music.isPlaying);
+        p.Run("wait 1");
+        Assert.True(music.isPlaying);
     }
 }
