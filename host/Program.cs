@@ -65,9 +65,15 @@ public static class Game
     {
         int hash = name.LastIndexOf('#'), nth = 0;
         if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash);
-        return AllObjects().Where(g => g.activeInHierarchy && (Path(g) == name || Path(g).EndsWith("/" + name) || g.name == name)
+        return AllObjects().Where(g => g.activeInHierarchy && Named(g, name)
             && (g.GetComponent<Button>() != null || g.GetComponent<Slider>() != null)).Skip(nth).FirstOrDefault()
-            ?? AllObjects().FirstOrDefault(g => g.activeInHierarchy && (g.name == name || Path(g).EndsWith("/" + name)));
+            ?? AllObjects().FirstOrDefault(g => g.activeInHierarchy && Named(g, name));
+    }
+
+    /// <summary>The object is named so, or its path is or ends with the path given.</summary>
+    private static bool Named(GameObject g, string name)
+    {
+        return g.name == name || Path(g) == name || Path(g).EndsWith("/" + name);
     }
 
     public static void Tap(string name)
@@ -102,7 +108,7 @@ public static class Game
     /// <summary>The active texts under the object named <paramref name="name"/>, or all of them.</summary>
     public static string Show(string name)
     {
-        GameObject under = name == null ? null : AllObjects().FirstOrDefault(g => g.activeInHierarchy && (g.name == name || Path(g).EndsWith("/" + name)));
+        GameObject under = name == null ? null : AllObjects().FirstOrDefault(g => g.activeInHierarchy && Named(g, name));
         if (name != null && under == null) return "nothing shown: " + name + "\n";
         var sb = new System.Text.StringBuilder();
         foreach (GameObject g in AllObjects())
