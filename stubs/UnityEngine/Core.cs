@@ -13,7 +13,7 @@ namespace UnityEngine
     public interface IInstantiateCopy { object CopyFor(Func<Object, Object> map); }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum Space { World, Self }
+    public enum Space { Self }
 
     public class Object
     {
@@ -35,7 +35,6 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, null, null); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, false, null, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, false, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, null, true, position, rotation); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, true, position, rotation); }
 
@@ -67,7 +66,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
@@ -143,7 +141,6 @@ namespace UnityEngine
             if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
         public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-        public bool CompareTag(string t) { return tag == t; }
     }
 
     public class Component : Object
@@ -156,15 +153,10 @@ namespace UnityEngine
         public override string name { get { return _gameObject.name; } set { _gameObject.name = value; } }
         public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { _gameObject.SendMessage(methodName, value, options); }
         public void SendMessage(string methodName, SendMessageOptions options) { _gameObject.SendMessage(methodName, null, options); }
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { _gameObject.BroadcastMessage(methodName, parameter, options); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { _gameObject.BroadcastMessage(methodName, null, options); }
-        public bool CompareTag(string t) { return tag == t; }
     }
 
     public class Behaviour : Component
@@ -180,7 +172,6 @@ namespace UnityEngine
                 if (awoken && gameObject.activeInHierarchy) { if (value) PlayerLoop.Enable(this); else PlayerLoop.Disable(this); }
             }
         }
-        public bool isActiveAndEnabled { get { return m_Enabled && gameObject.activeInHierarchy; } }
     }
 
     public class YieldInstruction { }
@@ -224,14 +215,10 @@ namespace UnityEngine
         }
         public void StopCoroutine(string methodName) { foreach (Coroutine c in coroutines) if (c.methodName == methodName) c.done = true; }
         public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines) if (c.routine == routine) c.done = true; }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; }
 
         public void Invoke(string methodName, float time) { invokes.Add(new PlayerLoop.Invocation { method = methodName, at = Time.time + time, rate = -1 }); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new PlayerLoop.Invocation { method = methodName, at = Time.time + time, rate = repeatRate }); }
         public void CancelInvoke() { invokes.Clear(); }
-        public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-        public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -284,7 +271,6 @@ namespace UnityEngine
         }
         public void SetAsFirstSibling() { if (_parent != null) { _parent.children.Remove(this); _parent.children.Insert(0, this); } }
         public void SetAsLastSibling() { if (_parent != null) { _parent.children.Remove(this); _parent.children.Add(this); } }
-        public int GetSiblingIndex() { return _parent == null ? 0 : _parent.children.IndexOf(this); }
         internal IEnumerable<GameObject> Walk()
         {
             yield return gameObject;
@@ -309,10 +295,8 @@ namespace UnityEngine
             set { m_LocalRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
-        public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value.x, value.y, value.z); } }
         public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } set { rotation = Quaternion.LookRotation(value); } }
         public Vector3 up { get { return rotation * new Vector3(0, 1, 0); } set { rotation = Quaternion.FromToRotation(new Vector3(0, 1, 0), value); } }
-        public Vector3 right { get { return rotation * new Vector3(1, 0, 0); } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -329,12 +313,12 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
             Quaternion q = Quaternion.Euler(eulers.x, eulers.y, eulers.z);
-            if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q; else rotation = q * rotation;
+            m_LocalRotation = m_LocalRotation * q;
         }
         public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
         {
             Quaternion q = AngleAxis(angle, axis);
-            if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q; else rotation = q * rotation;
+            m_LocalRotation = m_LocalRotation * q;
         }
         internal static Quaternion AngleAxis(float angle, Vector3 axis)
         {
@@ -343,7 +327,6 @@ namespace UnityEngine
             return new Quaternion((float)(n.x * s), (float)(n.y * s), (float)(n.z * s), (float)Math.Cos(half));
         }
         public void LookAt(Vector3 worldPosition) { Vector3 d = worldPosition - position; if (d != Vector3.zero) rotation = Quaternion.LookRotation(d); }
-        public void LookAt(Transform target) { LookAt(target.position); }
     }
 
     /// <summary>A UI rectangle: anchors are taken as one point, so the rect's size is sizeDelta.</summary>
@@ -374,7 +357,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; } = PlayerLoop.Step_;
         public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
     }
 
     /// <summary>Reflection-based message delivery: Awake, Update, SendMessage and the like reach private methods.</summary>
@@ -526,9 +508,6 @@ namespace UnityEngine
         /// <summary>Called by systems that need work done at the end of the current frame (scene loads).</summary>
         public static void AtEndOfFrame(Action a) { endOfFrame.Add(a); }
 
-        /// <summary>Systems that take part in every frame (physics, input), in order.</summary>
-        public static event Action BeforeUpdate;
-
         internal static void Wake(Component c)
         {
             if (c.destroyed) return;
@@ -580,9 +559,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.time += Step_;
-            Time.frameCount++;
             Input.NextFrame();
-            BeforeUpdate?.Invoke();
             RunStarts();
             Call("FixedUpdate");
             Physics.Simulate();
@@ -702,7 +679,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in objects.ToList()) if (g.transform.parent == null) DestroyNow(g);
             objects.Clear(); live.Clear(); destroyQueue.Clear(); timedDestroys.Clear(); startQueue.Clear(); endOfFrame.Clear();
-            Time.time = 0; Time.frameCount = 0;
+            Time.time = 0;
         }
 
         public static IEnumerable<GameObject> Roots() { return objects.Where(g => !g.destroyed && g.transform.parent == null).ToList(); }
