@@ -13,7 +13,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.WriteLine("ERROR: " + message); }
         public static void LogException(Exception e) { Console.WriteLine("EXCEPTION: " + e); }
     }
@@ -105,7 +104,6 @@ namespace UnityEngine
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Data.i.TryGetValue(key, out int v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { Data.i[key] = value; Save(); }
-        public static bool HasKey(string key) { return Data.s.ContainsKey(key) || Data.i.ContainsKey(key); }
         public static void DeleteKey(string key) { Data.s.Remove(key); Data.i.Remove(key); Save(); }
     }
 
@@ -126,7 +124,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return button == 0 && held && !wasHeld; }
         public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && !held && wasHeld; }
-        public static int touchCount { get { return held ? 1 : 0; } }
         public static Touch GetTouch(int index) { return new Touch { position = mousePosition }; }
         public static bool GetKeyDown(KeyCode key) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }
@@ -142,7 +139,6 @@ namespace UnityEngine
         public Vector3 point;
         public float distance;
         public Collider collider;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public class Rigidbody : Component
@@ -275,13 +271,12 @@ namespace UnityEngine
         public WWW(string url) { }
         public string error { get { return "no network"; } }
         public string text { get { return ""; } }
-        public bool isDone { get { return true; } }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 }
 

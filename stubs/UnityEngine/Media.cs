@@ -268,8 +268,6 @@ namespace UnityEngine
             name = source.name;
         }
 
-        internal Shader shader { get { return m_Shader; } }
-
         public Texture mainTexture
         {
             get { return m_MainTexture; }
