@@ -31,9 +31,9 @@ public class iTween : MonoBehaviour
     // Moves `target` over `time` seconds (default 1) after `delay` (default 0), along `path`
     // (Vector3[]; starting from where the object is unless `movetopath` is false) or to `position`,
     // eased by `easetype` (default linear), in local space if `islocal`. `orienttopath` turns it to
-    // look `lookahead` (default 0.05) of the way ahead; `looktarget` (Vector3 or Transform) turns it
-    // to look there. Sends `onstart` / `oncomplete` to `onstarttarget` / `oncompletetarget` (default
-    // the moved object), with `onstartparams` / `oncompleteparams`. Replaces a move running on it.
+    // look `lookahead` (default 0.05) of the way ahead; `looktarget` (a Vector3) turns it to look
+    // there. Sends `onstart` / `oncomplete` to `onstarttarget` / `oncompletetarget` (default the
+    // moved object). Replaces a move running on it.
     public static void MoveTo(GameObject target, Hashtable args)
     {
         Hashtable a = Lower(args);
@@ -41,7 +41,7 @@ public class iTween : MonoBehaviour
         Launch(target, Kind.Move, a);
     }
 
-    // Jiggles `target` by up to `x`, `y`, `z` (or Vector3 `amount`) for `time` seconds after `delay`,
+    // Jiggles `target` by up to `x`, `y`, `z` for `time` seconds after `delay`,
     // less and less, then puts it back; in local space if `islocal`. Replaces a shake running on it.
     public static void ShakePosition(GameObject target, Hashtable args)
     {
@@ -148,7 +148,6 @@ public class iTween : MonoBehaviour
                 points.Add(here);
                 object p = m_Args["position"];
                 if (p is Vector3) points.Add((Vector3)p);
-                else if (p is Transform) points.Add(m_Local ? ((Transform)p).localPosition : ((Transform)p).position);
             }
             m_Points = points.ToArray();
             m_Lengths = new float[m_Points.Length];
@@ -158,8 +157,7 @@ public class iTween : MonoBehaviour
         else
         {
             m_Origin = here;
-            object amount = m_Args["amount"];
-            m_Amount = amount is Vector3 ? (Vector3)amount : new Vector3(GetFloat("x", 0f), GetFloat("y", 0f), GetFloat("z", 0f));
+            m_Amount = new Vector3(GetFloat("x", 0f), GetFloat("y", 0f), GetFloat("z", 0f));
         }
         Callback("onstart");
     }
@@ -186,7 +184,6 @@ public class iTween : MonoBehaviour
         }
         object look = m_Args["looktarget"];
         if (look is Vector3) transform.LookAt((Vector3)look);
-        else if (look is Transform && (Transform)look != null) transform.LookAt(((Transform)look).position);
     }
 
     private float Ease(float t)
@@ -239,7 +236,7 @@ public class iTween : MonoBehaviour
         object t = m_Args[key + "target"];
         GameObject target = t != null ? t as GameObject : gameObject;
         if (target == null) return; // gone
-        target.SendMessage(method, m_Args[key + "params"], SendMessageOptions.DontRequireReceiver);
+        target.SendMessage(method, SendMessageOptions.DontRequireReceiver);
     }
 
     private float GetFloat(string key, float fallback)
