@@ -35,11 +35,6 @@ namespace VideoAdslib
         // How long a video plays, in seconds of simulated time.
         private const float VideoSeconds = 1f;
 
-        private static int s_TestVideoCode = (int)AdsStart.VideoSucess;
-
-        // Test-only: the code the next videos end with (1 watched, 2 skipped, 0 none to show).
-        public static void TestSetVideoResult(int code) { s_TestVideoCode = code; }
-
         public VideoAdsCallBack videoadscallback;
         public string BtnType = string.Empty;
         public bool bRemoveAds;
@@ -57,9 +52,8 @@ namespace VideoAdslib
             int plat = (int)(IFBAdsHelper.instance != null ? PlatType.FB : PlatType.Google);
             ShowAds(plat, adsType);
             yield return new WaitForSeconds(VideoSeconds);
-            int code = s_TestVideoCode;
-            if (code == (int)AdsStart.VideoSucess) ShowAdsSuccess(plat, adsType);
-            if (callback != null) callback(code, type);
+            ShowAdsSuccess(plat, adsType);
+            if (callback != null) callback((int)AdsStart.VideoSucess, type);
         }
 
         // Told when a network shows a video.
