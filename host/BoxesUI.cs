@@ -108,7 +108,7 @@ public static class BoxesUI
             GameObject p = UI(name, popups.transform, typeof(Image), typeof(BoxPlaneList));
             p.GetComponent<BoxPlaneList>().CarPlane = CarPlane;
             p.SetActive(false);
-            typeof(UIScene).GetField(name).SetValue(s, p);
+            Set(s, name, p);
         }
         // Until a box is opened the mask's popup is one without a chest (the offline popup).
         mask.GetComponent<BoxMaskControl>().BoxPlane = s.OfflinePlane;

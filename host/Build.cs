@@ -51,6 +51,12 @@ public static class Build
 
     public static GameObject Child(GameObject g, string path) { return g.transform.Find(path).gameObject; }
 
+    /// <summary>Sets the field named <paramref name="field"/> (of any access) of <paramref name="target"/>, as the scene file would.</summary>
+    public static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+    }
+
     private static bool IsGameType(Type t) { return t.Assembly == typeof(PlayerDataManager).Assembly; }
 
     private static IEnumerable<FieldInfo> InspectorFields(Type type)

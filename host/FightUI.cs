@@ -26,14 +26,14 @@ public static class FightUI
     {
         foreach (string name in new[] { "DF_boom", "AS_boom_0", "AS_boom_1", "AS_boom_2", "Skill_boom_0", "Skill_boom_1", "Skill_boom_2",
                                         "ClickLuckEffect", "SkillLuckEffect", "AirShip_boom_1", "AirShip_boom_2", "AirShip_boss_0", "AirShip_boss_1", "test_effect" })
-            typeof(DF_28Controller).GetField(name).SetValue(df, effects[name]);
+            Set(df, name, effects[name]);
         df.LuckEffectParent = UI("LuckEffectParent", c).GetComponent<RectTransform>();
         // The effect shown by the last tap: none yet.
         df.TempLuckEffect = UI("ClickLuckEffect", df.LuckEffectParent, typeof(Image));
         df.TempLuckEffect.SetActive(false);
         GameObject rocket = Resources.Load<GameObject>("Prefab/Rocket/1001");
         foreach (string name in new[] { "DF_28Perfab", "DF_Rocket_Finger" })
-            typeof(DF_28Controller).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(df, rocket);
+            Set(df, name, rocket);
     }
 
     /// <summary>The auto-missile list: its fold button, background, the list with its first row (the row template), the count.</summary>

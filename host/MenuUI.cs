@@ -18,8 +18,6 @@ public static class MenuUI
         Toast(c);
     }
 
-    private static void Set(object target, string field, object value) { target.GetType().GetField(field).SetValue(target, value); }
-
     /// <summary>The background music: BackGroundMusic's AudioSource with its looping clip, playing on awake as the scene's source does.</summary>
     private static AudioSource Music()
     {

@@ -39,9 +39,9 @@ public static class SkillsUI
             Image bg = Add<Image>(slot[0], bar);
             Button bt = Button("bt_" + slot[1], bg.transform);
             Image fill = Add<Image>("br_" + slot[1], bg.transform);
-            typeof(UIScene).GetField("bg_" + slot[1]).SetValue(s, bg);
-            typeof(UIScene).GetField("bt_" + slot[1]).SetValue(s, bt);
-            typeof(UIScene).GetField("br_" + slot[1]).SetValue(s, fill);
+            Set(s, "bg_" + slot[1], bg);
+            Set(s, "bt_" + slot[1], bt);
+            Set(s, "br_" + slot[1], fill);
             bg.gameObject.SetActive(false);
         }
     }

@@ -41,8 +41,7 @@ public static class World
         GameObject planet = Planet(w);
         planet.name = "当前星球对象";
         Transform star = planet.transform.Find("星球");
-        typeof(SphereRandomSurfacePostion).GetField("AIRolesModelPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-            .SetValue(star.GetComponent<SphereRandomSurfacePostion>(), Resources.Load<GameObject>("Prefab/Alien/1"));
+        Set(star.GetComponent<SphereRandomSurfacePostion>(), "AIRolesModelPrefab", Resources.Load<GameObject>("Prefab/Alien/1"));
 
         GameObject deco = Obj("DecorativePlanetController", w, typeof(DecorativePlanetController));
         for (int i = 0; i < 4; i++) Obj("Point_" + i, deco.transform).transform.position = DecoStart(i);
@@ -51,12 +50,6 @@ public static class World
         Set(deco.GetComponent<DecorativePlanetController>(), "DecorativeStonePrafab", new List<GameObject>(decoStones));
         Paths(w);
         return world;
-    }
-
-    private static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)
-            .SetValue(target, value);
     }
 
     /// <summary>A planet root with its "星球": PlanetView, skin, collider (tag "Plant", layer 10), aliens' spawn.</summary>
