@@ -49,8 +49,6 @@ public static class Build
 
     public static void Wire(Button b, UnityEngine.Object target, string method) { b.onClick.AddPersistentListener(target, method); }
 
-    public static GameObject Child(GameObject g, string path) { return g.transform.Find(path).gameObject; }
-
     /// <summary>Sets the field named <paramref name="field"/> (of any access) of <paramref name="target"/>, as the scene file would.</summary>
     public static void Set(object target, string field, object value)
     {
