@@ -184,11 +184,10 @@ public static class MenuUI
         n.ThisLayer.SetActive(false);
     }
 
-    /// <summary>The animation events these panels rely on: popups close at the end of "CloseWindow";
-    /// the wheel's reward tips end "ChestRewardBegin" by giving the spin button back.</summary>
+    /// <summary>The animation events these panels rely on: popups close at the end of "CloseWindow" (registered
+    /// with the popups' parent, BoxesUI); the wheel's reward tips end "ChestRewardBegin" by giving the spin button back.</summary>
     public static void RegisterPrefabs()
     {
-        Animator.AddStateEvent("CloseWindow", "CloseAllPopup", 0.3f);
         Animator.AddStateEvent("ChestRewardBegin", "TurnLuckCloseReward_Tips", 1.5f);
     }
 }
