@@ -137,10 +137,8 @@ public static class World
         Transform paths = Obj("Paths", w).transform;
         for (int i = 0; i < 3; i++)
             Path(paths, "PlanetIn_" + i, new Vector3(-30 + 30 * i, 40, 40), new Vector3(-10 + 10 * i, 15, 15), Vector3.zero);
-        Path(paths, "PlanetIn", new Vector3(0, 40, 40), new Vector3(0, 15, 15), Vector3.zero);
         for (int i = 0; i < 3; i++)
             Path(paths, "PlanetOut_" + i, Vector3.zero, new Vector3(12 - 12 * i, -18, 10), new Vector3(40 - 40 * i, -50, 30));
-        Path(paths, "PlanetOut", Vector3.zero, new Vector3(0, -18, 10), new Vector3(0, -50, 30));
         for (int i = 0; i < 4; i++)
         {
             Vector3 rest = new Vector3(-15 + 10 * i, 13 - 3 * (i % 2), 25);
