@@ -110,11 +110,8 @@ public static class BookUI
     /// (child 0 named its number) with an inactive line Image between two stars, in Constellation's list.</summary>
     public static void RegisterPrefabs()
     {
-        XmlDocument xml = new XmlDocument();
-        xml.LoadXml(((TextAsset)Resources.Load("Xml/图鉴表", typeof(TextAsset))).text);
-        foreach (XmlNode row in xml.SelectSingleNode("root").ChildNodes)
+        foreach (XmlElement e in Rows("图鉴表"))
         {
-            XmlElement e = (XmlElement)row;
             GameObject map = UI(e.GetAttribute("ID"), null, typeof(Constellation));
             Constellation con = map.GetComponent<Constellation>();
             con.ConstellationList = new List<Image>();

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Xml;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -53,6 +54,14 @@ public static class Build
     public static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+    }
+
+    /// <summary>The rows of a data table under Resources/Xml.</summary>
+    public static IEnumerable<XmlElement> Rows(string table)
+    {
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml(Resources.Load<TextAsset>("Xml/" + table).text);
+        foreach (XmlNode n in doc.SelectSingleNode("root").ChildNodes) if (n is XmlElement e) yield return e;
     }
 
     private static bool IsGameType(Type t) { return t.Assembly == typeof(PlayerDataManager).Assembly; }

@@ -86,14 +86,6 @@ public static class FightUI
         data._win_effect_2 = effects["_win_effect_2"];
     }
 
-    /// <summary>The rows of a data table under Resources/Xml.</summary>
-    private static IEnumerable<XmlElement> Rows(string table)
-    {
-        XmlDocument doc = new XmlDocument();
-        doc.LoadXml(Resources.Load<TextAsset>("Xml/" + table).text);
-        foreach (XmlNode n in doc.SelectSingleNode("root").ChildNodes) if (n is XmlElement e) yield return e;
-    }
-
     public static void RegisterPrefabs()
     {
         // The canvas's clip that closes the conquest panel ends by calling AnimtionEvent.CloseNextPlane_An.
