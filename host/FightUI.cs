@@ -103,9 +103,8 @@ public static class FightUI
         foreach (XmlElement r in Rows("导弹表"))
         {
             if (!keys.Add(r.GetAttribute("Key"))) continue;
-            GameObject rocket = Obj("Rocket_" + r.GetAttribute("Key"), null, typeof(RocketView), typeof(SphereCollider), typeof(Rigidbody));
-            rocket.GetComponent<SphereCollider>().isTrigger = true;
-            rocket.GetComponent<SphereCollider>().radius = 0.3f;
+            GameObject rocket = Obj("Rocket_" + r.GetAttribute("Key"), null, typeof(RocketView));
+            Rocket(rocket);
             Resources.RegisterPrefab("Prefab/Rocket/" + r.GetAttribute("Key"), rocket);
         }
 
@@ -141,5 +140,14 @@ public static class FightUI
         GameObject added = Obj("增加血量", null);
         Obj("增加血量", added.transform, typeof(TextMesh), typeof(Animator));
         Resources.RegisterPrefab("TreasureBox_UI/Blood/增加血量", added);
+    }
+
+    /// <summary>A rocket's body: a trigger sphere with a Rigidbody, so that it meets the planet's and ships' colliders.</summary>
+    public static void Rocket(GameObject g)
+    {
+        SphereCollider c = g.AddComponent<SphereCollider>();
+        c.isTrigger = true;
+        c.radius = 0.3f;
+        g.AddComponent<Rigidbody>();
     }
 }

@@ -197,7 +197,7 @@ public static class SkillsUI
         Resources.RegisterPrefab("Prefab/Skill/SkillMissileRain", SkillDF("SkillMissileRain", 2, "Path_MissileRain_in", RainRocket, 0));
         Resources.RegisterPrefab("Prefab/Skill/SkillNuclearBoom", SkillDF("SkillNuclearBoom", 3, "Path_NuclearBoom", "", 1));
         GameObject rocket = Obj(RainRocket, null, typeof(RocketView));
-        Rocket(rocket);
+        FightUI.Rocket(rocket);
         Resources.RegisterPrefab("Prefab/Skill/" + RainRocket, rocket);
 
         GameObject laser = Obj("SkillLaser", null, typeof(SkillLaser));
@@ -227,17 +227,8 @@ public static class SkillsUI
         {
             GameObject df = Obj("DF_" + i, g.transform);
             df.transform.localPosition = new Vector3(2 * i - (rockets - 1), 0, 0);
-            Rocket(df);
+            FightUI.Rocket(df);
         }
         return g;
-    }
-
-    /// <summary>A rocket's body: a trigger sphere with a Rigidbody, so that it meets the planet's and ships' colliders.</summary>
-    private static void Rocket(GameObject g)
-    {
-        SphereCollider c = g.AddComponent<SphereCollider>();
-        c.isTrigger = true;
-        c.radius = 0.3f;
-        g.AddComponent<Rigidbody>();
     }
 }
