@@ -67,7 +67,13 @@ public static class Game
         if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash);
         return AllObjects().Where(g => g.activeInHierarchy && (Path(g) == name || Path(g).EndsWith("/" + name) || g.name == name)
             && (g.GetComponent<Button>() != null || g.GetComponent<Slider>() != null)).Skip(nth).FirstOrDefault()
-            ?? AllObjects().FirstOrDefault(g => g.activeInHierarchy && (g.name == name || Path(g).EndsWith("/" + name)));
+            ?? Named(name);
+    }
+
+    /// <summary>The first active object named NAME or whose path ends in /NAME.</summary>
+    private static GameObject Named(string name)
+    {
+        return AllObjects().FirstOrDefault(g => g.activeInHierarchy && (g.name == name || Path(g).EndsWith("/" + name)));
     }
 
     public static void Tap(string name)
@@ -102,7 +108,7 @@ public static class Game
     /// <summary>The active texts under the object named <paramref name="name"/>, or all of them.</summary>
     public static string Show(string name)
     {
-        GameObject under = name == null ? null : AllObjects().FirstOrDefault(g => g.activeInHierarchy && (g.name == name || Path(g).EndsWith("/" + name)));
+        GameObject under = name == null ? null : Named(name);
         if (name != null && under == null) return "nothing shown: " + name + "\n";
         var sb = new System.Text.StringBuilder();
         foreach (GameObject g in AllObjects())
