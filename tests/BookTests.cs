@@ -1,8 +1,7 @@
-using System.Globalization;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class BookTests
 {
@@ -82,8 +81,7 @@ public class BookTests
         // Back on the third planet in the middle of the tutorial, two galaxy fragments found.
         Play p = new Play();
         PlayerPrefs.SetString("guide", "15");
-        File.WriteAllText(Path.Combine(p.Save, "GalaxyMapJsonData.json"),
-            RSAEncryption.Encrypt("{\"type\":0,\"GalaxyMapNumber\":2,\"_planet_list\":[],\"_airShip_list\":{}}"));
+        SaveFragments(p.Save, 2);
         p.Run("wait 9");
         Assert.True(Guide._instence.guideHand_1.activeSelf);
         p.Run("tap bt_upGradeLayer");
@@ -110,15 +108,14 @@ public class BookTests
         Play p = new Play();
         p.Run("wait 9");
         // Shoot at the ships in sight until one dies, then conquer the planet and fly on to the next.
-        Transform ships = GameObject.Find("AirShip_Parent").transform;
         int killed = 0;
         for (int i = 0, shots = 0; i < 80 && shots < 15 && killed == 0; i++)
         {
-            AirShipView ship = ships.Cast<Transform>().Select(t => t.GetComponent<AirShipView>()).FirstOrDefault(v => v._as_type == 1 && OnScreen(v));
+            AirShipView ship = ShipOnScreen();
             if (ship == null) { p.Run("wait 0.5"); continue; }
             int key = int.Parse(ship._air_data.Key);
-            Vector3 s = Camera.main.WorldToScreenPoint(ship.transform.position);
-            p.Run(string.Format(CultureInfo.InvariantCulture, "touch {0} {1}\nwait 1", s.x, s.y));
+            p.TouchAt(ship.transform.position);
+            p.Run("wait 1");
             shots++;
             if (GalaxyMapManage._instance.IsFindOrUnlockAriShip(key) == 2) killed = key;
         }
@@ -149,11 +146,5 @@ public class BookTests
         Assert.All(rows, r => Assert.Equal(GalaxyMapManage._instance.IsFindOrUnlockAriShip(r._data.key),
             r.state == SpacecagtView.StateLook.LOOCK ? 0 : r.state == SpacecagtView.StateLook.UNLOOCKING ? 1 : 2));
         Assert.Contains(rows, r => r.state == SpacecagtView.StateLook.LOOCK);
-    }
-
-    private static bool OnScreen(AirShipView v)
-    {
-        Vector3 s = Camera.main.WorldToScreenPoint(v.transform.position);
-        return s.x > 100 && s.x < 620 && s.y > 100 && s.y < 1180;
     }
 }

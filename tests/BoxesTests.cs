@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class BoxesTests
 {
     private static MainWindow_UI MainWindow_UI { get { return global::MainWindow_UI._MainWindow_UI; } }
-    private static PlayerDataManager Player { get { return PlayerDataManager._instance; } }
     private static List<ChestData> Chests { get { return ReadChestManage._instance.GetALlChestData(); } }
     private static int Pieces { get { return UnlockDFManager._instance.GetAllDFData().Sum(d => d.Piece); } }
 

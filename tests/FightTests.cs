@@ -1,26 +1,13 @@
 // The fight for a planet, played through the host: taps and charged volleys, auto missiles, enemy
 // ships, conquest and the next planet.
-using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class FightTests
 {
-    /// <summary>A save folder holding the given PlayerPrefs strings and, if given, the owned missiles (DFJsonData.json).</summary>
-    private static string Save(string prefs, string missiles = null)
-    {
-        string save = Path.Combine(Path.GetTempPath(), "program-test-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(save);
-        File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), "{\"s\":{" + prefs + "},\"i\":{}}");
-        if (missiles != null) File.WriteAllText(Path.Combine(save, "DFJsonData.json"), RSAEncryption.Encrypt(missiles));
-        return save;
-    }
-
-    private static long Gold { get { return PlayerDataManager._instance.GoldCoin; } }
-
     private static int People(string shown)
     {
         return int.Parse(shown.Split('\n').Last(l => l.StartsWith("Canvas/StartsNumberText: ")).Substring(25), CultureInfo.InvariantCulture);
@@ -31,13 +18,13 @@ public class FightTests
     {
         Play p = new Play();
         p.Run("wait 9");
-        long gold = Gold;
+        long gold = Player.GoldCoin;
         string shown = p.Run("touch 360 640\nwait 1.9\nshow Canvas");
         // Planet 1001 (180 people a unit, 5 gold a person): missile 1001's AOE 10 kills 2 people.
         Assert.Contains("Canvas/StartsNumberText: 38", shown);
         Assert.Contains("LowerNumberText(Clone): -2", shown);
         Assert.Contains("RewardText(Clone)/Number: G10", shown);
-        Assert.Equal(gold + 10, Gold);
+        Assert.Equal(gold + 10, Player.GoldCoin);
         Assert.Equal(38, PlayerDataManager._instance.CurrentPlanetHP);
         p.Run("wait 3");
         Assert.Equal(38f / 40f, UIScene._instence.NumberProgressBar.fillAmount, 2);
@@ -50,7 +37,7 @@ public class FightTests
         Play first = new Play();
         Assert.Equal(38, People(first.Run("wait 9\nhold 360 640 2\nwait 2.5\nshow StartsNumberText")));
 
-        Play p = new Play(Save("\"guide\":\"19\""));
+        Play p = new Play(NewSave("\"guide\":\"19\""));
         p.Run("wait 9");
         // 2 s held: one more rocket each 0.2 s, 9 in all, each killing 2 people; the gauge filled meanwhile.
         Assert.Equal(40 - 9 * 2, People(p.Run("hold 360 640 2\nwait 3\nshow StartsNumberText")));
@@ -62,14 +49,14 @@ public class FightTests
     [Fact]
     public void AnOwnedMissileFiresByItselfAndIsListedWithItsCooldown()
     {
-        Play p = new Play(Save("", "[{\"Key\":\"1002\",\"Level\":1,\"Piece\":0}]"));
+        Play p = new Play(NewSave("", missiles: "[{\"Key\":\"1002\",\"Level\":1,\"Piece\":0}]"));
         string shown = p.Run("wait 9\nshow AutomaticMissile");
         Assert.Contains("AutomaticMissile/onButton/number: 1", shown);
-        long gold = Gold;
+        long gold = Player.GoldCoin;
         // Missile 1002 fires 0.4 times a second: two rockets in 6 s, each killing 2 or 3 people.
         int people = People(p.Run("wait 6\nshow StartsNumberText"));
         Assert.InRange(people, 40 - 6, 40 - 4);
-        Assert.Equal(gold + 5 * (40 - people), Gold);
+        Assert.Equal(gold + 5 * (40 - people), Player.GoldCoin);
         AutomaticMissileView row = AutomaticMissile._instence.missileList[0].GetComponent<AutomaticMissileView>();
         Assert.Equal("1002", row.key);
         Assert.Equal(2.5f, row.used_cd, 3);
@@ -87,27 +74,25 @@ public class FightTests
     {
         Play p = new Play();
         p.Run("wait 9");
-        Transform ships = GameObject.Find("AirShip_Parent").transform;
         AirShipView ship = null;
         for (int i = 0; i < 40 && ship == null; i++)
         {
             p.Run("wait 0.5");
-            ship = ships.Cast<Transform>().Select(t => t.GetComponent<AirShipView>())
-                .FirstOrDefault(v => v._as_type == 1 && OnScreen(v.transform.position));
+            ship = ShipOnScreen();
         }
         Assert.NotNull(ship);
         string key = ship._air_data.Key;
         long profit = ship._air_data.Profit;
-        long gold = Gold, people = PlayerDataManager._instance.CurrentPlanetHP;
+        long gold = Player.GoldCoin, people = PlayerDataManager._instance.CurrentPlanetHP;
         for (int i = 0; i < 10 && ship != null && OnScreen(ship.transform.position); i++)
         {
-            Vector3 s = Camera.main.WorldToScreenPoint(ship.transform.position);
-            p.Run(string.Format(CultureInfo.InvariantCulture, "touch {0} {1}\nwait 1", s.x, s.y));
+            p.TouchAt(ship.transform.position);
+            p.Run("wait 1");
         }
         Assert.True(ship == null, "the ship survived");
         p.Run("wait 3");
         // Its profit, and 5 gold a person for rockets that went on to the planet once it was gone.
-        Assert.Equal(gold + profit + 5 * (people - PlayerDataManager._instance.CurrentPlanetHP), Gold);
+        Assert.Equal(gold + profit + 5 * (people - PlayerDataManager._instance.CurrentPlanetHP), Player.GoldCoin);
         Assert.Contains("tag:AirShip", p.Log);
         // The handbook now has it unlocked.
         Assert.Equal(2, GalaxyMapManage._instance.IsFindOrUnlockAriShip(int.Parse(key)));
@@ -124,8 +109,7 @@ public class FightTests
         string shown = "";
         for (int t = 0; t < 3 && boss._new_bloodNum == 600; t++)
         {
-            Vector3 s = Camera.main.WorldToScreenPoint(boss.transform.position);
-            p.Run(string.Format(CultureInfo.InvariantCulture, "touch {0} {1}", s.x, s.y));
+            p.TouchAt(boss.transform.position);
             for (int i = 0; i < 30 && boss._new_bloodNum == 600; i++) shown = p.Run("wait 0.1\nshow HP");
         }
         Assert.Equal(590, boss._new_bloodNum);
@@ -134,17 +118,11 @@ public class FightTests
         Assert.Equal(590f / 600f, bar.transform.GetChild(0).GetComponent<SpriteRenderer>().material.GetFloat("_BloodValue"), 4);
     }
 
-    private static bool OnScreen(Vector3 world)
-    {
-        Vector3 s = Camera.main.WorldToScreenPoint(world);
-        return s.x > 100 && s.x < 620 && s.y > 100 && s.y < 1180;
-    }
-
     [Fact]
     public void ALandingTransportAddsItsPeopleToThePlanet()
     {
         // Planet 1002 sends a transport every 20 s; its people land and leave it.
-        Play p = new Play(Save("\"CurrentPlanetID\":\"1002\",\"CurrentPlanetHP\":\"100\""));
+        Play p = new Play(NewSave("\"CurrentPlanetID\":\"1002\",\"CurrentPlanetHP\":\"100\""));
         p.Run("wait 9");
         TransportShipView transport = null;
         for (int i = 0; i < 30 && transport == null; i++)
@@ -210,7 +188,7 @@ public class FightTests
     public void TheLastPlanetConqueredShowsTheEndPanelInstead()
     {
         // Planet 1004's next planet (1005) is not in the table.
-        Play p = new Play(Save("\"CurrentPlanetID\":\"1004\",\"CurrentPlanetHP\":\"1\""));
+        Play p = new Play(NewSave("\"CurrentPlanetID\":\"1004\",\"CurrentPlanetHP\":\"1\""));
         p.Run("wait 9\ntouch 360 640\nwait 4");
         Assert.True(UIManagerData.Instence.OverPlane.activeInHierarchy);
         Assert.True(UIManagerData.Instence.SuccesImage.activeInHierarchy);

@@ -1,39 +1,25 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class MenuTests
 {
-    /// <summary>A save folder holding the given PlayerPrefs strings and, if given, the galaxy fragments won so far (one a conquest).</summary>
-    private static string Save(string prefs, int fragments = 0)
-    {
-        string save = Path.Combine(Path.GetTempPath(), "program-test-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(save);
-        File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), "{\"s\":{" + prefs + "},\"i\":{}}");
-        if (fragments > 0)
-            File.WriteAllText(Path.Combine(save, "GalaxyMapJsonData.json"), RSAEncryption.Encrypt(
-                "{\"type\":0,\"GalaxyMapNumber\":" + fragments + ",\"_planet_list\":[],\"_airShip_list\":{}}"));
-        return save;
-    }
-
-    private static int Diamonds { get { return PlayerDataManager._instance.Diamond; } }
-
     [Fact]
     public void AWheelSpinAfterAnAdPaysTheJackpotOrAGoldChestAndCountsTheMisses()
     {
         var p = new Play();
         p.Run("wait 9\ntap bt_openTrun");
-        int diamonds = Diamonds, chests = ReadChestManage._instance._chest_list.Count;
+        int diamonds = Player.Diamond, chests = ReadChestManage._instance._chest_list.Count;
         string output = p.Run("tap TrunButton\nwait 1.5\nshow LuckyTurn");
         Assert.DoesNotContain("TrunButton", output);
         output = p.Run("wait 5\nshow LuckyTurn");
-        if (Diamonds > diamonds)
+        if (Player.Diamond > diamonds)
         {
-            Assert.Equal(diamonds + 3, Diamonds);
+            Assert.Equal(diamonds + 3, Player.Diamond);
             Assert.Equal(1, PlayerPrefs.GetInt("RangeDiamondFailedTimes", 1));
         }
         else
@@ -51,9 +37,9 @@ public class MenuTests
         var p = new Play();
         p.Run("wait 9\ntap bt_openTrun");
         PlayerPrefs.SetInt("RangeDiamondFailedTimes", 15);
-        int diamonds = Diamonds;
+        int diamonds = Player.Diamond;
         string output = p.Run("tap TrunButton\nwait 4\nshow Reward_Tips");
-        Assert.Equal(diamonds + 3, Diamonds);
+        Assert.Equal(diamonds + 3, Player.Diamond);
         Assert.Contains("Reward_Tips/Diamonds_tipstext: Jackpot", output);
         Assert.Contains("Reward_Tips/Diamonds_number: 3", output);
         Assert.Equal(1, PlayerPrefs.GetInt("RangeDiamondFailedTimes"));
@@ -98,7 +84,7 @@ public class MenuTests
     [Fact]
     public void ABoostTakenWhileThePlanetIsDownComesWithTheNextPlanet()
     {
-        var p = new Play(Save("\"CurrentPlanetHP\":\"1\""));
+        var p = new Play(NewSave("\"CurrentPlanetHP\":\"1\""));
         p.Run("wait 9\ntouch 360 640\nwait 3");
         Assert.Equal(0, PlayerDataManager._instance.CurrentPlanetHP);
         p.Run("tap bt_openTrun\ntap SkillButton_1\nwait 1.5");
@@ -114,11 +100,11 @@ public class MenuTests
     {
         var p = new Play();
         p.Run("wait 9\ntap bt_openTrun");
-        int diamonds = Diamonds;
+        int diamonds = Player.Diamond;
         string output = p.Run("tap DiamondBagButton_1\nshow NetWorkFailed/ThisLayer");
         Assert.Contains("SDK BuyProductID 1", output);
         Assert.Contains("NetWorkFailed/ThisLayer/NetWorkFaild: Connection failed", output);
-        Assert.Equal(diamonds, Diamonds);
+        Assert.Equal(diamonds, Player.Diamond);
         Assert.False(MainWindow_UI._MainWindow_UI.AD_Mask.activeSelf);
         Assert.Contains("nothing shown", p.Run("wait 2\nshow NetWorkFailed/ThisLayer"));
     }
@@ -128,12 +114,12 @@ public class MenuTests
     {
         var p = new Play();
         p.Run("wait 9\ntap bt_openTrun");
-        int diamonds = Diamonds;
+        int diamonds = Player.Diamond;
         SDKFuc.TestSetPaid(true);
         try
         {
             string output = p.Run("tap DiamondBagButton_4\nshow NetWorkFailed/ThisLayer");
-            Assert.Equal(diamonds + 400, Diamonds);
+            Assert.Equal(diamonds + 400, Player.Diamond);
             Assert.Contains("nothing shown", output);
         }
         finally { SDKFuc.TestSetPaid(false); }
@@ -229,7 +215,7 @@ public class MenuTests
     [Fact]
     public void TheFifthConquestOpensTheRatePopupAndRatingClosesIt()
     {
-        var p = new Play(Save("\"CurrentPlanetHP\":\"1\"", 4));
+        var p = new Play(NewSave("\"CurrentPlanetHP\":\"1\"", 4));
         string output = p.Run("wait 9\ntouch 360 640\nwait 3\nshow CommentsPop");
         Assert.Equal(5, GalaxyMapManage._instance._save_data.GalaxyMapNumber);
         Assert.Contains("CommentsPop/commentsPop/lickThis: Do you like this game?", output);
@@ -242,17 +228,17 @@ public class MenuTests
     [Fact]
     public void TheRatePopupClosesOnCloseAndDoesNotOpenOnOtherConquestsOrOnceRated()
     {
-        var p = new Play(Save("\"CurrentPlanetHP\":\"1\"", 4));
+        var p = new Play(NewSave("\"CurrentPlanetHP\":\"1\"", 4));
         p.Run("wait 9\ntouch 360 640\nwait 3\ntap close\nwait 0.2");
         Assert.Equal("Comments_Close", MainWindow_UI._MainWindow_UI.Canvas_An.GetPlayedState(0));
         Assert.Contains("nothing shown", p.Run("wait 0.4\nshow commentsPop"));
         Assert.Equal("", PlayerPrefs.GetString("Comments"));
 
-        var fourth = new Play(Save("\"CurrentPlanetHP\":\"1\"", 3));
+        var fourth = new Play(NewSave("\"CurrentPlanetHP\":\"1\"", 3));
         Assert.Contains("nothing shown", fourth.Run("wait 9\ntouch 360 640\nwait 3\nshow commentsPop"));
         Assert.Equal(4, GalaxyMapManage._instance._save_data.GalaxyMapNumber);
 
-        var rated = new Play(Save("\"CurrentPlanetHP\":\"1\",\"Comments\":\"1\"", 4));
+        var rated = new Play(NewSave("\"CurrentPlanetHP\":\"1\",\"Comments\":\"1\"", 4));
         Assert.Contains("nothing shown", rated.Run("wait 9\ntouch 360 640\nwait 3\nshow commentsPop"));
         Assert.Equal(5, GalaxyMapManage._instance._save_data.GalaxyMapNumber);
     }
@@ -280,7 +266,7 @@ public class MenuTests
     [Fact]
     public void EffectsPlayFromTheListAndAreRemovedWhenTheyEndWhileTheMusicPausesAndPlays()
     {
-        var p = new Play(Save("\"CurrentPlanetHP\":\"1\""));
+        var p = new Play(NewSave("\"CurrentPlanetHP\":\"1\""));
         p.Run("wait 9");
         AudioSource music = BackGroundMusic._instence.GetComponent<AudioSource>();
         Assert.True(music.isPlaying);

@@ -2,11 +2,11 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 using Skill = DataStruct.Skill_Type;
 
 public class SkillsTests
 {
-    private static PlayerDataManager Player { get { return PlayerDataManager._instance; } }
 
     private static int Level(Skill type) { return ReadSkillManage._instance.GetALlSkillData()[type]; }
 
