@@ -72,7 +72,7 @@ public static class Hud
         s.LowerNumberText = lower.GetComponent<Text>();
         lower.SetActive(false);
 
-        Buttons(s, canvas.GetComponent<AddListener>(), c);
+        Buttons(s, c);
         Ui ui = new Ui { canvas = canvas, scene = s, main = main, data = data, listener = canvas.GetComponent<AddListener>() };
         BoxesUI.Build(ui);
         SkillsUI.Build(ui);
@@ -83,7 +83,7 @@ public static class Hud
     }
 
     /// <summary>The HUD's buttons that the scene wires to AddListener in the inspector or that scripts wire in code.</summary>
-    private static void Buttons(UIScene s, AddListener listener, Transform c)
+    private static void Buttons(UIScene s, Transform c)
     {
         s.bt_Illustrations = Button("bt_Illustrations", c);
         s.bt_upGradeLayer = Button("bt_upGradeLayer", c);
