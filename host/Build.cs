@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Xml;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -49,7 +50,19 @@ public static class Build
 
     public static void Wire(Button b, UnityEngine.Object target, string method) { b.onClick.AddPersistentListener(target, method); }
 
-    public static GameObject Child(GameObject g, string path) { return g.transform.Find(path).gameObject; }
+    /// <summary>Sets the field named <paramref name="field"/> (of any access) of <paramref name="target"/>, as the scene file would.</summary>
+    public static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+    }
+
+    /// <summary>The rows of a data table under Resources/Xml.</summary>
+    public static IEnumerable<XmlElement> Rows(string table)
+    {
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml(Resources.Load<TextAsset>("Xml/" + table).text);
+        foreach (XmlNode n in doc.SelectSingleNode("root").ChildNodes) if (n is XmlElement e) yield return e;
+    }
 
     private static bool IsGameType(Type t) { return t.Assembly == typeof(PlayerDataManager).Assembly; }
 

@@ -26,14 +26,14 @@ public static class FightUI
     {
         foreach (string name in new[] { "DF_boom", "AS_boom_0", "AS_boom_1", "AS_boom_2", "Skill_boom_0", "Skill_boom_1", "Skill_boom_2",
                                         "ClickLuckEffect", "SkillLuckEffect", "AirShip_boom_1", "AirShip_boom_2", "AirShip_boss_0", "AirShip_boss_1", "test_effect" })
-            typeof(DF_28Controller).GetField(name).SetValue(df, effects[name]);
+            Set(df, name, effects[name]);
         df.LuckEffectParent = UI("LuckEffectParent", c).GetComponent<RectTransform>();
         // The effect shown by the last tap: none yet.
         df.TempLuckEffect = UI("ClickLuckEffect", df.LuckEffectParent, typeof(Image));
         df.TempLuckEffect.SetActive(false);
         GameObject rocket = Resources.Load<GameObject>("Prefab/Rocket/1001");
         foreach (string name in new[] { "DF_28Perfab", "DF_Rocket_Finger" })
-            typeof(DF_28Controller).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(df, rocket);
+            Set(df, name, rocket);
     }
 
     /// <summary>The auto-missile list: its fold button, background, the list with its first row (the row template), the count.</summary>
@@ -86,14 +86,6 @@ public static class FightUI
         data._win_effect_2 = effects["_win_effect_2"];
     }
 
-    /// <summary>The rows of a data table under Resources/Xml.</summary>
-    private static IEnumerable<XmlElement> Rows(string table)
-    {
-        XmlDocument doc = new XmlDocument();
-        doc.LoadXml(Resources.Load<TextAsset>("Xml/" + table).text);
-        foreach (XmlNode n in doc.SelectSingleNode("root").ChildNodes) if (n is XmlElement e) yield return e;
-    }
-
     public static void RegisterPrefabs()
     {
         // The canvas's clip that closes the conquest panel ends by calling AnimtionEvent.CloseNextPlane_An.
@@ -111,9 +103,8 @@ public static class FightUI
         foreach (XmlElement r in Rows("导弹表"))
         {
             if (!keys.Add(r.GetAttribute("Key"))) continue;
-            GameObject rocket = Obj("Rocket_" + r.GetAttribute("Key"), null, typeof(RocketView), typeof(SphereCollider), typeof(Rigidbody));
-            rocket.GetComponent<SphereCollider>().isTrigger = true;
-            rocket.GetComponent<SphereCollider>().radius = 0.3f;
+            GameObject rocket = Obj("Rocket_" + r.GetAttribute("Key"), null, typeof(RocketView));
+            Rocket(rocket);
             Resources.RegisterPrefab("Prefab/Rocket/" + r.GetAttribute("Key"), rocket);
         }
 
@@ -149,5 +140,14 @@ public static class FightUI
         GameObject added = Obj("增加血量", null);
         Obj("增加血量", added.transform, typeof(TextMesh), typeof(Animator));
         Resources.RegisterPrefab("TreasureBox_UI/Blood/增加血量", added);
+    }
+
+    /// <summary>A rocket's body: a trigger sphere with a Rigidbody, so that it meets the planet's and ships' colliders.</summary>
+    public static void Rocket(GameObject g)
+    {
+        SphereCollider c = g.AddComponent<SphereCollider>();
+        c.isTrigger = true;
+        c.radius = 0.3f;
+        g.AddComponent<Rigidbody>();
     }
 }

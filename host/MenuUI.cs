@@ -18,8 +18,6 @@ public static class MenuUI
         Toast(c);
     }
 
-    private static void Set(object target, string field, object value) { target.GetType().GetField(field).SetValue(target, value); }
-
     /// <summary>The background music: BackGroundMusic's AudioSource with its looping clip, playing on awake as the scene's source does.</summary>
     private static AudioSource Music()
     {
@@ -186,11 +184,10 @@ public static class MenuUI
         n.ThisLayer.SetActive(false);
     }
 
-    /// <summary>The animation events these panels rely on: popups close at the end of "CloseWindow";
-    /// the wheel's reward tips end "ChestRewardBegin" by giving the spin button back.</summary>
+    /// <summary>The animation events these panels rely on: popups close at the end of "CloseWindow" (registered
+    /// with the popups' parent, BoxesUI); the wheel's reward tips end "ChestRewardBegin" by giving the spin button back.</summary>
     public static void RegisterPrefabs()
     {
-        Animator.AddStateEvent("CloseWindow", "CloseAllPopup", 0.3f);
         Animator.AddStateEvent("ChestRewardBegin", "TurnLuckCloseReward_Tips", 1.5f);
     }
 }

@@ -20,7 +20,7 @@ public static class Scenes
             typeof(CAdsManager), typeof(PlayerDataManager));
         GameObject canvas = UI("Canvas", null, typeof(Canvas));
         Obj("EventSystem", null, typeof(EventSystem));
-        GameObject loading = UI("Loading", canvas.transform, typeof(Loading));
+        UI("Loading", canvas.transform, typeof(Loading));
         Fill(data, canvas);
         PlayerLoop.EndScene();
     }

@@ -39,9 +39,9 @@ public static class SkillsUI
             Image bg = Add<Image>(slot[0], bar);
             Button bt = Button("bt_" + slot[1], bg.transform);
             Image fill = Add<Image>("br_" + slot[1], bg.transform);
-            typeof(UIScene).GetField("bg_" + slot[1]).SetValue(s, bg);
-            typeof(UIScene).GetField("bt_" + slot[1]).SetValue(s, bt);
-            typeof(UIScene).GetField("br_" + slot[1]).SetValue(s, fill);
+            Set(s, "bg_" + slot[1], bg);
+            Set(s, "bt_" + slot[1], bt);
+            Set(s, "br_" + slot[1], fill);
             bg.gameObject.SetActive(false);
         }
     }
@@ -197,7 +197,7 @@ public static class SkillsUI
         Resources.RegisterPrefab("Prefab/Skill/SkillMissileRain", SkillDF("SkillMissileRain", 2, "Path_MissileRain_in", RainRocket, 0));
         Resources.RegisterPrefab("Prefab/Skill/SkillNuclearBoom", SkillDF("SkillNuclearBoom", 3, "Path_NuclearBoom", "", 1));
         GameObject rocket = Obj(RainRocket, null, typeof(RocketView));
-        Rocket(rocket);
+        FightUI.Rocket(rocket);
         Resources.RegisterPrefab("Prefab/Skill/" + RainRocket, rocket);
 
         GameObject laser = Obj("SkillLaser", null, typeof(SkillLaser));
@@ -227,17 +227,8 @@ public static class SkillsUI
         {
             GameObject df = Obj("DF_" + i, g.transform);
             df.transform.localPosition = new Vector3(2 * i - (rockets - 1), 0, 0);
-            Rocket(df);
+            FightUI.Rocket(df);
         }
         return g;
-    }
-
-    /// <summary>A rocket's body: a trigger sphere with a Rigidbody, so that it meets the planet's and ships' colliders.</summary>
-    private static void Rocket(GameObject g)
-    {
-        SphereCollider c = g.AddComponent<SphereCollider>();
-        c.isTrigger = true;
-        c.radius = 0.3f;
-        g.AddComponent<Rigidbody>();
     }
 }

@@ -41,8 +41,7 @@ public static class World
         GameObject planet = Planet(w);
         planet.name = "当前星球对象";
         Transform star = planet.transform.Find("星球");
-        typeof(SphereRandomSurfacePostion).GetField("AIRolesModelPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-            .SetValue(star.GetComponent<SphereRandomSurfacePostion>(), Resources.Load<GameObject>("Prefab/Alien/1"));
+        Set(star.GetComponent<SphereRandomSurfacePostion>(), "AIRolesModelPrefab", Resources.Load<GameObject>("Prefab/Alien/1"));
 
         GameObject deco = Obj("DecorativePlanetController", w, typeof(DecorativePlanetController));
         for (int i = 0; i < 4; i++) Obj("Point_" + i, deco.transform).transform.position = DecoStart(i);
@@ -51,12 +50,6 @@ public static class World
         Set(deco.GetComponent<DecorativePlanetController>(), "DecorativeStonePrafab", new List<GameObject>(decoStones));
         Paths(w);
         return world;
-    }
-
-    private static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)
-            .SetValue(target, value);
     }
 
     /// <summary>A planet root with its "星球": PlanetView, skin, collider (tag "Plant", layer 10), aliens' spawn.</summary>
@@ -144,10 +137,8 @@ public static class World
         Transform paths = Obj("Paths", w).transform;
         for (int i = 0; i < 3; i++)
             Path(paths, "PlanetIn_" + i, new Vector3(-30 + 30 * i, 40, 40), new Vector3(-10 + 10 * i, 15, 15), Vector3.zero);
-        Path(paths, "PlanetIn", new Vector3(0, 40, 40), new Vector3(0, 15, 15), Vector3.zero);
         for (int i = 0; i < 3; i++)
             Path(paths, "PlanetOut_" + i, Vector3.zero, new Vector3(12 - 12 * i, -18, 10), new Vector3(40 - 40 * i, -50, 30));
-        Path(paths, "PlanetOut", Vector3.zero, new Vector3(0, -18, 10), new Vector3(0, -50, 30));
         for (int i = 0; i < 4; i++)
         {
             Vector3 rest = new Vector3(-15 + 10 * i, 13 - 3 * (i % 2), 25);
