@@ -84,15 +84,20 @@ public class MenuTests
     [Fact]
     public void ABoostTakenWhileThePlanetIsDownComesWithTheNextPlanet()
     {
-        var p = new Play(NewSave("\"CurrentPlanetHP\":\"1\""));
+        var p = new Play(NewSave("\"CurrentPlanetHP\":\"1\",\"guide\":\"19\""));
         p.Run("wait 9\ntouch 360 640\nwait 3");
         Assert.Equal(0, PlayerDataManager._instance.CurrentPlanetHP);
         p.Run("tap bt_openTrun\ntap SkillButton_1\nwait 1.5");
         Assert.Equal(0, Ships(3));
         Assert.True(PlayerDataManager._instance.Is_ShowBoss);
-        p.Run("tap bt_tothePlanet\nwait 7");
+        p.Run("tap CloseTurnButton\ntap bt_tothePlanet\nwait 7");
         Assert.Equal("1002", PlayerDataManager._instance.CurrentPlanetID);
         Assert.Equal(1, Ships(3));
+        // The boost is spent: the planet after that comes without it.
+        for (int i = 0; i < 150 && Player.CurrentPlanetHP > 0; i++) p.Run("touch 360 640\nwait 0.1");
+        p.Run("wait 3\ntap bt_tothePlanet\nwait 7");
+        Assert.Equal("1003", PlayerDataManager._instance.CurrentPlanetID);
+        Assert.Equal(0, Ships(3));
     }
 
     [Fact]
@@ -254,11 +259,13 @@ public class MenuTests
         Assert.Contains("nothing shown", p.Run("wait 0.5\nshow sp_settingLayer"));
 
         var again = new Play(p.Save);
-        again.Run("wait 9\ntap bt_setting\nwait 0.1");
+        // The music plays at the kept volume before Settings is opened again.
+        again.Run("wait 9");
+        Assert.Equal(0.8f, BackGroundMusic._instence.GetComponent<AudioSource>().volume, 3);
+        again.Run("tap bt_setting\nwait 0.1");
         SettingPopUp settings = UIScene._instence.sp_settingLayer.GetComponent<SettingPopUp>();
         Assert.Equal(0.8f, settings.music.value, 3);
         Assert.Equal(0.3f, settings.soundEffects.value, 3);
-        Assert.Equal(0.8f, BackGroundMusic._instence.GetComponent<AudioSource>().volume, 3);
         Assert.Contains("SDK Comment", again.Run("tap bt_comments"));
         Assert.Equal("1", PlayerPrefs.GetString("Comments"));
     }

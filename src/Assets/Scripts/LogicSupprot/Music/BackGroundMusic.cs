@@ -13,6 +13,10 @@ public class BackGroundMusic : MonoBehaviour
     void Start()
     {
         audioSource = GetComponent<AudioSource>();
+        if (PlayerPrefs.GetString("music") != string.Empty)
+        {
+            audioSource.volume = float.Parse(PlayerPrefs.GetString("music"));
+        }
     }
 
     /// <summary>

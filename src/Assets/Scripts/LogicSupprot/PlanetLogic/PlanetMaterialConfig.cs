@@ -67,6 +67,7 @@ public class PlanetMaterialConfig : MonoBehaviour
         if (PlayerDataManager._instance.Is_ShowBoss)
         {
             AirShipController._instance.CreateWarShip();
+            PlayerDataManager._instance.Is_ShowBoss = false;
         }
         if (PlayerDataManager._instance.Is_ShowGroup)
         {
@@ -74,6 +75,7 @@ public class PlanetMaterialConfig : MonoBehaviour
             {
                 AirShipController._instance.CreateAirShipGroup();
             }
+            PlayerDataManager._instance.Is_ShowGroup = false;
         }
         if (PlayerDataManager._instance.Is_ShowTransport)
         {
@@ -81,6 +83,7 @@ public class PlanetMaterialConfig : MonoBehaviour
             {
                 AirShipController._instance.CreateTransportShip();
             }
+            PlayerDataManager._instance.Is_ShowTransport = false;
         }
 
         UIManagerData.Instence.NextPlanet_An();
