@@ -65,7 +65,7 @@ public class GalaxyMapManage : MonoBehaviour {
 			{
 				DataStruct.GalaxyMapDataStruct _galaxyMapData = ReadGalaxyMapData._instance.GetDataByID (kvp.Key);
 				DataStruct.BUFFDataStruct buffData = ReadBuffData._instance.GetDataByID (_galaxyMapData.Content);
-				if(buffData != null){
+				if(buffData != null && kvp.Value > 0){
 					float _number = buffData.Number;
 					if(buffData.Function_type == 3){
 						_number = buffData.Chance;

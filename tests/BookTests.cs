@@ -57,8 +57,10 @@ public class BookTests
     [Fact]
     public void TutorialLeadsANewPlayerThroughTheUpgradesWindowStepByStep()
     {
+        // A new player has no gold: ten taps earn the first project's 100 gold, and the guide points at the upgrades.
         Play p = new Play();
-        Assert.Contains("sp_descirb/describe_2: Tap here to upgrade", p.Run("wait 9\nshow sp_descirb"));
+        Assert.Contains("nothing shown: sp_descirb", p.Run("wait 9\nshow sp_descirb"));
+        Assert.Contains("sp_descirb/describe_2: Tap here to upgrade", p.Run(string.Concat(Enumerable.Repeat("touch 360 640\nwait 0.3\n", 10)) + "wait 2\nshow sp_descirb"));
         Assert.Equal("6", PlayerPrefs.GetString("guide"));
 
         p.Run("tap bt_upGradeLayer");

@@ -11,12 +11,14 @@ public class BoxesTests
     private static List<ChestData> Chests { get { return ReadChestManage._instance.GetALlChestData(); } }
     private static int Pieces { get { return UnlockDFManager._instance.GetAllDFData().Sum(d => d.Piece); } }
 
+    private const string TenDiamonds = "\"DiamondNumber\":\"10\"";
+
     private const string OpenFirstBox = "tap BoxParent/BoxCloneObj(Clone)\nwait 0.5\nshow PopUp";
 
-    /// <summary>A game in the main scene with a chest of <paramref name="id"/> added and flown into the box column as a kill does.</summary>
+    /// <summary>A game in the main scene, 10 diamonds owned, with a chest of <paramref name="id"/> added and flown into the box column as a kill does.</summary>
     private static Play WithBox(int id, out ChestData chest)
     {
-        Play p = new Play();
+        Play p = new Play(NewSave(TenDiamonds));
         p.Run("wait 9");
         chest = Drop(p, ReadChestManage._instance.AddCommonChest(id));
         return p;
@@ -181,7 +183,7 @@ public class BoxesTests
     [Fact]
     public void AMissileBoxUnlocksItsMissileFreeThenUpgradesItForDiamonds()
     {
-        Play p = new Play();
+        Play p = new Play(NewSave(TenDiamonds));
         p.Run("wait 9");
         Drop(p, ReadChestManage._instance.AddLevelChest(1001));
         string shown = p.Run(OpenFirstBox);
@@ -205,7 +207,7 @@ public class BoxesTests
     [Fact]
     public void TheFragmentBoxTakesItsDiamondsAndRevealsItsFragmentsAndIsGreyedWhenUnaffordable()
     {
-        Play p = new Play();
+        Play p = new Play(NewSave(TenDiamonds));
         p.Run("wait 9");
         int diamonds = Player.Diamond;
         p.Run("tap DebrisBox\nwait 0.5");

@@ -185,6 +185,17 @@ public class FightTests
     }
 
     [Fact]
+    public void TheConquestThatFillsAGalaxyGrantsItsHandbookBoxButNotTheNextGalaxysBuff()
+    {
+        // Galaxy 1001 holds 8 fragments, 1002 11: the 19th fills 1002 and opens 1003 with none.
+        Play p = new Play(NewSave("\"CurrentPlanetHP\":\"1\"", fragments: 18));
+        p.Run("wait 9\ntouch 360 640\nwait 4");
+        Assert.Equal(19, GalaxyMapManage._instance._save_data.GalaxyMapNumber);
+        Assert.Contains(ReadChestManage._instance._chest_list, c => c.chest_type == 6 && c.reward_type == 1 && c.reward_id == 1002);
+        Assert.Equal(1f, GalaxyMapManage._instance.ComputeBuff(DataStruct.Buff_Type.MANUAL_MISSILE_DAMAGE, 1f));
+    }
+
+    [Fact]
     public void TheLastPlanetConqueredShowsTheEndPanelInstead()
     {
         // Planet 1004's next planet (1005) is not in the table.

@@ -189,11 +189,14 @@ public class MenuTests
         // As if the player had taken the buff ten minutes less three seconds ago.
         DateTime end = DateTime.Now.AddSeconds(3);
         EventDataManage._instance.GetBuffData(3001).target_time = end.ToString();
+        // Saved ahead of it, a buff that the table no longer holds is dropped at the load.
+        EventDataManage._instance._save_list.Insert(0, new EventSaveData { buff_id = 3999, target_time = end.ToString() });
         EventDataManage._instance.SaveData();
 
         var again = new Play(p.Save);
         Assert.Contains("bt_buff_3/time_3: 00:00:0", again.Run("wait 9\ntap scene_button\nshow bt_buff_3"));
         Assert.Equal(2f, EventDataManage._instance.ComputeBuff(DataStruct.Buff_Type.MISSILE_DAMAGEANDRANGE, 1f));
+        Assert.Null(EventDataManage._instance.GetBuffData(3999));
         Thread.Sleep(end - DateTime.Now + TimeSpan.FromMilliseconds(100));
         Assert.Contains("bt_buff_3/time_3: 00:00:00", again.Run("wait 1.1\nshow bt_buff_3"));
         Assert.Null(EventDataManage._instance.GetBuffData(3001));

@@ -12,11 +12,12 @@ public class SkillsTests
 
     private static DataStruct.DFJsonDataStruct Missile(string key) { return UnlockDFManager._instance.GetAllDFData().First(d => d.Key == key); }
 
-    /// <summary>A player past the tutorial with three galaxy fragments (every tab and skill row open), in the main scene.</summary>
+    /// <summary>A player past the tutorial with three galaxy fragments (every tab and skill row open) and 1000 diamonds, in the main scene.</summary>
     private static Play Veteran()
     {
         Play p = new Play();
         PlayerPrefs.SetString("guide", "19");
+        PlayerPrefs.SetString("DiamondNumber", "1000");
         p.Run("wait 9");
         for (int i = 0; i < 3; i++) GalaxyMapManage._instance.AddGalaxyMapFragment();
         return p;
@@ -89,7 +90,7 @@ public class SkillsTests
     [Fact]
     public void TheOverlordLevelUpAndAProjectUpgradeSpendGoldAndTheProjectsBuffRaisesTheMissilesDamage()
     {
-        Play p = new Play();
+        Play p = new Play(NewSave("\"GoldNumber\":\"1100\""));
         p.Run("wait 9");
         Assert.Equal(10f, ManualRocketAttack(p));
         long gold = Player.GoldCoin;

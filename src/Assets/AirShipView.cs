@@ -192,7 +192,7 @@ public class AirShipView : MonoBehaviour
             UIManagerData.Instence.ShipBlood(_blood_value, transform.Find("HP").gameObject, _air_data.Size, (int)_bloodNumber, is_double);
         }
 
-        if (_new_bloodNum < 0)          // 播放死亡动画
+        if (_new_bloodNum <= 0)          // 播放死亡动画
         {
             if (is_over)
             {

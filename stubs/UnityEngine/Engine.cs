@@ -109,8 +109,6 @@ namespace UnityEngine
 
     public enum KeyCode { A, C, D, E, O, Q, R }
 
-    public struct Touch { public Vector2 position; }
-
     public static class Input
     {
         private static bool held, wasHeld, next;
@@ -124,7 +122,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return button == 0 && held && !wasHeld; }
         public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && !held && wasHeld; }
-        public static Touch GetTouch(int index) { return new Touch { position = mousePosition }; }
         public static bool GetKeyDown(KeyCode key) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }
     }

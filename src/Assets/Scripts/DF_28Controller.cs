@@ -261,7 +261,7 @@ public class DF_28Controller : MonoBehaviour
     {
         PointerEventData eventData = new PointerEventData(EventSystem.current);
 
-        eventData.position = Input.GetTouch(0).position;
+        eventData.position = Input.mousePosition;
 
         List<RaycastResult> list = new List<RaycastResult>();
         if (EventSystem.current)

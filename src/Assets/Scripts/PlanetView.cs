@@ -148,9 +148,9 @@ public class PlanetView : MonoBehaviour {
                             {
                                 ChestData _boxTemp = ReadChestManage._instance.AddHandbookChest(1,item.Key);
                                 MainWindow_UI._MainWindow_UI.StartCoroutine(MainWindow_UI._MainWindow_UI.MoveBoxBegin(Vector3.zero, _boxTemp));
+                                break;
                             }
                             _temp_number++;
-                            break;
                         }
                     }
                 }

@@ -34,8 +34,8 @@ public class PlayerDataManager : MonoBehaviour {
     void Awake()
     {
         _instance = this;
-        GoldCoin = 888888888;
-        Diamond = 888888888;
+        GoldCoin = 0;
+        Diamond = 0;
         CurrentPlanetHP = 0;
         DontDestroyOnLoad(gameObject);
         StartCoroutine(LoadingMainScene());
@@ -236,9 +236,9 @@ public class PlayerDataManager : MonoBehaviour {
         GalaxyMapManage galaxyMapManage = GalaxyMapManage._instance;
         EventDataManage eventManage = EventDataManage._instance;
 
-        rate = overlordManage.ComputeBuff(DataStruct.Buff_Type.MISSILE_RANGE, rate);
-        rate = galaxyMapManage.ComputeBuff(DataStruct.Buff_Type.MISSILE_RANGE, rate);
-        rate = eventManage.ComputeBuff(DataStruct.Buff_Type.MISSILE_DAMAGEANDRANGE, rate);
+        rate = overlordManage.ComputeBuff(DataStruct.Buff_Type.MISSILE_FREQUENCY, rate);
+        rate = galaxyMapManage.ComputeBuff(DataStruct.Buff_Type.MISSILE_FREQUENCY, rate);
+        rate = eventManage.ComputeBuff(DataStruct.Buff_Type.MISSILE_FREQUENCY, rate);
         float _frequencyDF = _frequency * rate;
         return _frequencyDF;
     }
@@ -294,7 +294,7 @@ public class PlayerDataManager : MonoBehaviour {
     public void UpdatePlanetNextID(string NextPlanetID)
     {
         this.NextPlanetID = NextPlanetID;
-        PlayerPrefs.SetString("NextPlanetID", CurrentPlanetID);
+        PlayerPrefs.SetString("NextPlanetID", NextPlanetID);
     }
 
     //更新当前星球ID

@@ -66,6 +66,7 @@ public class RocketView : MonoBehaviour
                     _index_random = UnityEngine.Random.Range(0, _traget_obj.transform.childCount);
                     _traget_obj =
                     _traget_obj.transform.GetChild(_index_random).gameObject;
+                    TargetPosition = _traget_obj.transform.position;
                 }
                 else
                 {

@@ -130,7 +130,7 @@ public class EventDataManage : MonoBehaviour
             if (item.buff_id == _buff_id)
             {
                 DataStruct.BUFFDataStruct temp_data = ReadBuffData._instance.GetDataByID(item.buff_id);
-                if (_buff_list.ContainsKey(temp_data.Function))
+                if (_buff_list.ContainsKey(temp_data.Function) && !_save_list.Exists(s => s != item && ReadBuffData._instance.GetDataByID(s.buff_id).Function == temp_data.Function))
                 {
                     _buff_list.Remove(temp_data.Function);
                 }
@@ -164,7 +164,7 @@ public class EventDataManage : MonoBehaviour
             _save_list = JsonConvert.DeserializeObject<List<EventSaveData>>(WriteReadDJsonData._instance.LoadJsonFromFile("EventJsonData.json"));
             for (int i = 0; i < _save_list.Count; )
             {
-                if (_save_list[i].IsOverdue()) {
+                if (_save_list[i].IsOverdue() || ReadBuffData._instance.GetDataByID(_save_list[i].buff_id) == null) {
                     _save_list.RemoveAt(i);
                 }
                 else {

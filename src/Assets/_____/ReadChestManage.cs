@@ -6,6 +6,7 @@ using System;
 public class ChestData  {
 
     public long OnceID;
+    private static long lastOnceID;
     public int chest_ID;
     public int chest_type;
     public long reward_number;
@@ -18,7 +19,8 @@ public class ChestData  {
     public ChestData() {
 
         System.TimeSpan ts = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
-        OnceID = Convert.ToInt64(ts.TotalMilliseconds);
+        OnceID = Math.Max(Convert.ToInt64(ts.TotalMilliseconds), lastOnceID + 1);
+        lastOnceID = OnceID;
 
         chest_ID = 0;
         chest_type = 0;

@@ -52,9 +52,9 @@ public class ReadDFData : MonoBehaviour
             info.ID = int.Parse(xe.GetAttribute("ID"));
             info.Key = xe.GetAttribute("Key");
             info.Level = int.Parse(xe.GetAttribute("Level"));
-            info.ATK = float.Parse(xe.GetAttribute("ATK"));
-            info.AOE = float.Parse(xe.GetAttribute("AOE"));
-            info.Frequency = float.Parse(xe.GetAttribute("Frequency"));
+            info.ATK = float.Parse(xe.GetAttribute("ATK"), System.Globalization.CultureInfo.InvariantCulture);
+            info.AOE = float.Parse(xe.GetAttribute("AOE"), System.Globalization.CultureInfo.InvariantCulture);
+            info.Frequency = float.Parse(xe.GetAttribute("Frequency"), System.Globalization.CultureInfo.InvariantCulture);
             info.Diamonds = long.Parse(xe.GetAttribute("Diamonds"));
             info.Piece = int.Parse(xe.GetAttribute("Piece"));
             info.Default = int.Parse(xe.GetAttribute("Default"));

@@ -211,7 +211,7 @@ public class AirShipController : MonoBehaviour {
         {
             GameObject _create_airship = AirShipGroupConfig._instance._move_obj;
             int[] _as_group_number = PlanentDataMaganer._instance.used_planet_data.AirshipGroup_Number;
-            int _number = Random.Range(_as_group_number[0], _as_group_number[1]);
+            int _number = Random.Range(_as_group_number[0], _as_group_number[1] + 1);
             OverlordDataManage _overlord_manage = OverlordDataManage._instance;
             GalaxyMapManage _galaxy_manage = GalaxyMapManage._instance;
             _number = _overlord_manage.ComputeBuff(DataStruct.Buff_Type.SPACECRAFTGROUP_NUMBER, _number);

@@ -12,7 +12,7 @@ public class SkillMissileRain : MonoBehaviour {
         string _path = "Path_MissileRain_in";
          state = 0;
         MovePathIn(this.gameObject,_path,1.5f);
-        SkillSaveData _skill_data = ReadSkillManage._instance.GetSkillData(Skill_Type.LASER);
+        SkillSaveData _skill_data = ReadSkillManage._instance.GetSkillData(Skill_Type.MISSILE_RAIN);
         SkillDataStruct _data = ReadSkillData._instance.GetData(_skill_data._type,_skill_data._level);
         _atk_number = _data.Attack;
         _aoe_number = _data.Range;
@@ -31,6 +31,8 @@ public class SkillMissileRain : MonoBehaviour {
         if(state == 0){
             Invoke("ShootDF",0.5f);
             Invoke("MoveOut",1.5f);
+        }else if(state == 1){
+            Destroy(this.gameObject);
         }
     }
     void ShootDF(){

@@ -55,6 +55,7 @@ public class SkillNuclearBoom : MonoBehaviour
     {
         if (state == 0)
         {
+            Destroy(this.gameObject);
         }
     }
     void ShootDF()

@@ -66,12 +66,12 @@ public class PlanentDataMaganer : MonoBehaviour
 			_data.Profit = long.Parse(element.GetAttribute("Profit"));
 			_data.PeopleNumber = int.Parse(element.GetAttribute("PeopleNumber"));
 
-			_data.Airship_CD = System.Convert.ToSingle(element.GetAttribute("AirShip_CD"));
+			_data.Airship_CD = System.Convert.ToSingle(element.GetAttribute("AirShip_CD"), System.Globalization.CultureInfo.InvariantCulture);
 			_data.AirShip_Type = new List<int[]>();
 			string[] _AirList = element.GetAttribute("AirShip_Type").Split(';');
 			JieXi(_data.AirShip_Type, _AirList);
 
-			_data.AirshipGroup_CD = System.Convert.ToSingle(element.GetAttribute("AirShipGroup_CD"));
+			_data.AirshipGroup_CD = System.Convert.ToSingle(element.GetAttribute("AirShipGroup_CD"), System.Globalization.CultureInfo.InvariantCulture);
 			_data.AirshipGroup_Type = new List<int[]>();
 			string[] _AirListGroup = element.GetAttribute("AirShipGroup_Type").Split(';');
 			JieXi(_data.AirshipGroup_Type, _AirListGroup);
@@ -103,13 +103,13 @@ public class PlanentDataMaganer : MonoBehaviour
 			_data.AirshipGroup_Number[1] = int.Parse(AirshipNU[1]);
 
 			//战舰
-			_data.WarShip_CD = System.Convert.ToSingle(element.GetAttribute("WarShip_CD"));
+			_data.WarShip_CD = System.Convert.ToSingle(element.GetAttribute("WarShip_CD"), System.Globalization.CultureInfo.InvariantCulture);
 			_data.WarShip_Type = new List<int[]>();
 			string[] _WarList = element.GetAttribute("WarShip_Type").Split(';');
 			JieXi(_data.WarShip_Type, _WarList);
 
 
-			_data.TransportShip_CD = System.Convert.ToSingle(element.GetAttribute("TransportShip_CD"));
+			_data.TransportShip_CD = System.Convert.ToSingle(element.GetAttribute("TransportShip_CD"), System.Globalization.CultureInfo.InvariantCulture);
 			_data.TransportShip_Type = new List<int[]>();
 			string[] _TracList = element.GetAttribute("TransportShip_Type").Split(';');
 			JieXi(_data.TransportShip_Type, _TracList);

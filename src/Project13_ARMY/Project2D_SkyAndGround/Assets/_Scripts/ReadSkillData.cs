@@ -58,7 +58,7 @@ public class ReadSkillData : MonoBehaviour
             _data.Level = int.Parse(element.GetAttribute("Level"));
             _data.Attack = long.Parse(element.GetAttribute("Attack"));
             _data.Range = long.Parse(element.GetAttribute("Range"));
-            decimal _cd = System.Convert.ToDecimal(element.GetAttribute("CDTime"));
+            decimal _cd = System.Convert.ToDecimal(element.GetAttribute("CDTime"), System.Globalization.CultureInfo.InvariantCulture);
             _data.CDTime = System.Convert.ToSingle(_cd);
             _data.Number = int.Parse(element.GetAttribute("Number"));
             _data.Diamonds = int.Parse(element.GetAttribute("Diamonds"));
