@@ -60,14 +60,14 @@ public static class Game
 
     private static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-    /// <summary>The active Button or Slider named NAME (or path A/B), else any active object so named; NAME#N: the N-th (from 0) of them.</summary>
+    /// <summary>The active Button or Slider named NAME (or path A/B), else (no N asked) any active object so named; NAME#N: the N-th (from 0) of them.</summary>
     public static GameObject Find(string name)
     {
         int hash = name.LastIndexOf('#'), nth = 0;
         if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash);
         return AllObjects().Where(g => g.activeInHierarchy && Named(g, name)
             && (g.GetComponent<Button>() != null || g.GetComponent<Slider>() != null)).Skip(nth).FirstOrDefault()
-            ?? AllObjects().FirstOrDefault(g => g.activeInHierarchy && Named(g, name));
+            ?? (nth > 0 ? null : AllObjects().FirstOrDefault(g => g.activeInHierarchy && Named(g, name)));
     }
 
     /// <summary>The object is named so, or its path is or ends with the path given.</summary>
@@ -158,6 +158,8 @@ public static class Game
     {
         Start(args.Length > 0 ? args[0] : "save");
         string line;
-        while ((line = Console.ReadLine()) != null) Command(line);
+        while ((line = Console.ReadLine()) != null)
+            try { Command(line); }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) { Console.WriteLine("bad command: " + line); }
     }
 }
