@@ -45,6 +45,23 @@ public class MenuTests
         Assert.Equal(1, PlayerPrefs.GetInt("RangeDiamondFailedTimes"));
     }
 
+    /// <summary>An ads manager whose video cannot be fetched (code 0).</summary>
+    private class NoVideo : VideoAdslib.IAdsManager
+    {
+        public override void ClickVideoAds(string type, VideoAdslib.VideoAdsCallBack incallback, int adsType = 0) { incallback(0, type); }
+    }
+
+    [Fact]
+    public void AWheelAdThatCannotBeFetchedShowsTheFailureNotice()
+    {
+        var p = new Play();
+        p.Run("wait 9\ntap bt_openTrun");
+        VideoAdslib.IAdsManager.instance = new GameObject("NoVideo").AddComponent<NoVideo>();
+        p.Run("tap TrunButton\nwait 1");
+        Assert.True(MainWindow_UI._MainWindow_UI.AD_Failed.activeInHierarchy);
+        Assert.False(MainWindow_UI._MainWindow_UI.Wait_AD.activeSelf);
+    }
+
     /// <summary>The ships flying under AirShip_Parent by AirShipView._as_type (3 warship, 2 ship group, 4 transport).</summary>
     private static int Ships(int type)
     {

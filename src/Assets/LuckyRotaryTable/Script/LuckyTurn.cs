@@ -43,7 +43,7 @@ public class LuckyTurn : MonoBehaviour
                 TurnRandomValue();
 
             }
-            else if (code == 2)//关闭广告
+            else if (code == 2 || code == 0)//关闭广告或拉取失败
             {
                
                 MainWindow_UI._MainWindow_UI.ADFailed();

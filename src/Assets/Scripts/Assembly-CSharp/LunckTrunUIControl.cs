@@ -427,7 +427,7 @@ public class LunckTrunUIControl : MonoBehaviour
                 }
             }
         }
-        else if (code == 2)
+        else if (code == 2 || code == 0)
         {
             MainWindow_UI._MainWindow_UI.ADFailed();
         }

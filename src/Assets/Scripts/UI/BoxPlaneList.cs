@@ -853,7 +853,7 @@ public class BoxPlaneList : MonoBehaviour
                     StartCoroutine(CloseDoubleCoinUI(UIManagerData.UnitConversion(Offline_Number)));
                 }
             }
-            else if (code == 2)
+            else if (code == 2 || code == 0)
             {
                 MainWindow_UI._MainWindow_UI.ADFailed();
             }

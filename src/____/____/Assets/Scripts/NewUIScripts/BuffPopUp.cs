@@ -204,7 +204,7 @@ public class BuffPopUp : MonoBehaviour
                 EffectSoundManager._EffectSoundManager.PlayMusic(EffectSoundType.EFFECTBUTTONTWO, 2, false);
             }
         }
-        else if (code == 2)
+        else if (code == 2 || code == 0)
         {
             ///失败
             MainWindow_UI._MainWindow_UI.ADFailed();
