@@ -115,6 +115,17 @@ public class SkillsTests
         Assert.Equal(11f, ManualRocketAttack(p));
     }
 
+    [Fact]
+    public void WithASingleOverlordProjectTheUpgradesWindowStillFillsItsRows()
+    {
+        string save = NewSave("\"guide\":\"19\"");
+        System.IO.File.WriteAllText(System.IO.Path.Combine(save, "OverlordJsonData.json"),
+            RSAEncryption.Encrypt("{\"Overlord_Level\":1,\"Project_Level_list\":{\"2001\":0}}"));
+        Play p = new Play(save);
+        Assert.Contains("OverLordRow/name: Missile damage", p.Run("wait 9\ntap bt_upGradeLayer\nwait 0.5\nshow ly_overlord"));
+        Assert.Contains("SkillsRow(Clone)/name: Missile rain", p.Run("tap bt_skills\nwait 0.2\nshow ly_skills"));
+    }
+
     /// <summary>The attack of the missile that a tap on the planet fires.</summary>
     private static float ManualRocketAttack(Play p)
     {

@@ -253,7 +253,7 @@ public class SkillsLayer : MonoBehaviour
 
         scollbar.value = 0.999f;
 
-        if (overlordViewList.Count <= 1)
+        if (overlordViewList.Count < OverlordDataManage._instance.GetAllOverLordData().Count)
         {
             return;
         }
