@@ -55,6 +55,27 @@ public class BookTests
     }
 
     [Fact]
+    public void ADayOfTwoRewardsShowsEachAmountBesideItsIcon()
+    {
+        new Play().Run("wait 9");
+        LoadLogInRewardData._instance.LogInRewardDataDic[6] = new DataStruct.LogInRewardStruct { Type = { 2, 3 }, Num = { 20, 1032 } };
+        DayView day = SevenDayLayer._instence.GetListView()[5];
+        day.SetData(6);
+        Assert.Equal("20", day.number.text);
+        Assert.Equal("1", day.number_1.text);
+    }
+
+    [Fact]
+    public void AClickBeforeTheGuideIsSavedStartsItAndLeavesTheLaterHintsKey()
+    {
+        new Play().Run("wait 9");
+        PlayerPrefs.SetString("guide", "");
+        Guide._instence.RecourdTime();
+        Assert.Equal("1", PlayerPrefs.GetString("guide"));
+        Assert.Equal("", PlayerPrefs.GetString("guide1"));
+    }
+
+    [Fact]
     public void TutorialLeadsANewPlayerThroughTheUpgradesWindowStepByStep()
     {
         Play p = new Play();

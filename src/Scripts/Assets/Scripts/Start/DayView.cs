@@ -119,15 +119,15 @@ public class DayView : MonoBehaviour
                     case 1:
                         rp.sprite = sp_gold;
                         rp.GetComponent<RectTransform>().sizeDelta = new Vector2(60f, 60f);
-                        tp.text = UIManagerData.UnitConversion(num[0]);
+                        tp.text = UIManagerData.UnitConversion(num[i]);
                         break;
                     case 2:
                         rp.sprite = sp_demond;
                         rp.GetComponent<RectTransform>().sizeDelta = new Vector2(65f, 60f);
-                        tp.text = UIManagerData.UnitConversion(num[1]);
+                        tp.text = UIManagerData.UnitConversion(num[i]);
                         break;
                     case 3:
-                        rp.sprite = Resources.Load<Sprite>("TreasureBox_UI/3_" + num[2]);
+                        rp.sprite = Resources.Load<Sprite>("TreasureBox_UI/3_" + num[i]);
                         rp.GetComponent<RectTransform>().sizeDelta = new Vector2(117f, 117f);
                         tp.text = 1.ToString();
                         break;

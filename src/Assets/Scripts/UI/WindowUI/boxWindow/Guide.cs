@@ -446,7 +446,7 @@ public class Guide : MonoBehaviour
     {
         if (PlayerPrefs.GetString("guide") == null || PlayerPrefs.GetString("guide") == string.Empty || PlayerPrefs.GetString("guide") == "")
         {
-            PlayerPrefs.SetString("guide1", "0");
+            PlayerPrefs.SetString("guide", "0");
         }
         if (int.Parse(PlayerPrefs.GetString("guide")) < 5)
         {
