@@ -258,4 +258,17 @@ public class BoxesTests
         Assert.Equal(gold + 2 * offline, Player.GoldCoin);
         Assert.Contains("nothing shown: OfflinePlane", p.Run("wait 1\nshow OfflinePlane"));
     }
+
+    [Fact]
+    public void LeavingTheGameStopsTheOfflineClockAndComingBackPaysTheTimeAway()
+    {
+        Play p = new Play();
+        p.Run("wait 9");
+        UnlockDFManager._instance.UpDFLevel("1001");
+        UIManagerData.Instence.gameObject.SendMessage("OnApplicationPause", true);
+        Player.offline_time = DateTime.Now.AddMinutes(-10).ToString();
+        Assert.Contains("nothing shown: OfflinePlane", p.Run("wait 6\nshow OfflinePlane"));
+        UIManagerData.Instence.gameObject.SendMessage("OnApplicationPause", false);
+        Assert.Contains("OfflinePlane/Offline_revenue: G", p.Run("wait 3\nshow OfflinePlane"));
+    }
 }

@@ -193,5 +193,9 @@ public class FightTests
         Assert.True(UIManagerData.Instence.OverPlane.activeInHierarchy);
         Assert.True(UIManagerData.Instence.SuccesImage.activeInHierarchy);
         Assert.False(UIManagerData.Instence.NextButton.activeSelf);
+        // Closed by its close button, the fireworks stop.
+        UIManagerData.Instence.CloseNextPlane();
+        p.Run("wait 3");
+        Assert.Null(GameObject.Find("_win_effect_0(Clone)") ?? GameObject.Find("_win_effect_1(Clone)") ?? GameObject.Find("_win_effect_2(Clone)"));
     }
 }

@@ -72,7 +72,7 @@ public class UIManagerData : MonoBehaviour
     }
 
     private void OnApplicationPause(bool pause) {
-        if (pause) 
+        if (!pause) 
         {
             Debug.LogError("进入程序状态更改为前台");
             Invoke("ShowOfflineGold", 2);
@@ -339,6 +339,7 @@ public class UIManagerData : MonoBehaviour
         //播放声音
         EffectSoundManager._EffectSoundManager.PlayMusic(EffectSoundType.EFFECTBUTTONTWO, 2, false);
         MainWindow_UI._MainWindow_UI.Canvas_An.Play("EnterMainLevel", 0, 0f);
+        StopCoroutine("ShowWinEffect");
     }
 
     public void CloseNextPlane_An()
