@@ -7,10 +7,13 @@ public class UIFit : MonoBehaviour {
     public RectTransform BG_03;
     public RectTransform BG_04;
     public RectTransform BG_05;
+    private bool _fitted;//已适配过，再次启用不再放大
 
 	
 	private void OnEnable ()
 	{
+        if (_fitted) return;
+        _fitted = true;
         float _designDeviceScreenWidth = 720;
         float _designDeviceScreenHeight = 1280;
 
