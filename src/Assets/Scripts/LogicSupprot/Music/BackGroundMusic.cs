@@ -15,7 +15,7 @@ public class BackGroundMusic : MonoBehaviour
         audioSource = GetComponent<AudioSource>();
         if (PlayerPrefs.GetString("music") != string.Empty)
         {
-            audioSource.volume = float.Parse(PlayerPrefs.GetString("music"));
+            audioSource.volume = float.Parse(PlayerPrefs.GetString("music"), System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 

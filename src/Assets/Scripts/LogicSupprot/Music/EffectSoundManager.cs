@@ -51,7 +51,7 @@ public class EffectSoundManager : MonoBehaviour
                 PlayerPrefs.SetString("music", "0.5");
             }
             
-            audioSource.volume = float.Parse(PlayerPrefs.GetString("music"));
+            audioSource.volume = float.Parse(PlayerPrefs.GetString("music"), System.Globalization.CultureInfo.InvariantCulture);
             audioAource.Add(audioSource, type);
         }
         else if (type == 2)
@@ -60,7 +60,7 @@ public class EffectSoundManager : MonoBehaviour
             {
                 PlayerPrefs.SetString("effect", "0.5");
             }
-            audioSource.volume = float.Parse(PlayerPrefs.GetString("effect"));
+            audioSource.volume = float.Parse(PlayerPrefs.GetString("effect"), System.Globalization.CultureInfo.InvariantCulture);
             audioAource.Add(audioSource, type);
         }
 

@@ -33,7 +33,7 @@ public class SettingPopUp : MonoBehaviour
         }
         else
         {
-            music.value = float.Parse(PlayerPrefs.GetString("music"));
+            music.value = float.Parse(PlayerPrefs.GetString("music"), System.Globalization.CultureInfo.InvariantCulture);
         }
 
         if (PlayerPrefs.GetString("effect") == null || PlayerPrefs.GetString("effect") == string.Empty || PlayerPrefs.GetString("effect") == string.Empty)
@@ -42,7 +42,7 @@ public class SettingPopUp : MonoBehaviour
         }
         else
         {
-            soundEffects.value = float.Parse(PlayerPrefs.GetString("effect"));
+            soundEffects.value = float.Parse(PlayerPrefs.GetString("effect"), System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 
@@ -68,12 +68,12 @@ public class SettingPopUp : MonoBehaviour
         if (PlayerPrefs.GetString("music") == null || PlayerPrefs.GetString("music") == string.Empty || PlayerPrefs.GetString("music") == string.Empty)
         {
             PlayerPrefs.SetString("music", "0.5");
-            music.value = 0.5f;
+            OnMusic();
         }
         else
         {
             float valueT = music.value;
-            PlayerPrefs.SetString("music", valueT.ToString());
+            PlayerPrefs.SetString("music", valueT.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
             UpdateSound();
 
@@ -89,12 +89,13 @@ public class SettingPopUp : MonoBehaviour
         if (PlayerPrefs.GetString("effect") == null || PlayerPrefs.GetString("effect") == string.Empty || PlayerPrefs.GetString("effect") == string.Empty)
         {
             PlayerPrefs.SetString("effect", "0.5");
+            OnEffect();
             return;
         }
         else
         {
             float valueT = soundEffects.value;
-            PlayerPrefs.SetString("effect", valueT.ToString());
+            PlayerPrefs.SetString("effect", valueT.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
             UpdateSound();
         }
@@ -112,7 +113,7 @@ public class SettingPopUp : MonoBehaviour
                 }
                 else
                 {
-                    aource.Key.volume = float.Parse(PlayerPrefs.GetString("music"));
+                    aource.Key.volume = float.Parse(PlayerPrefs.GetString("music"), System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
             else if (aource.Value == 2)
@@ -123,7 +124,7 @@ public class SettingPopUp : MonoBehaviour
                 }
                 else
                 {
-                    aource.Key.volume = float.Parse(PlayerPrefs.GetString("effect"));
+                    aource.Key.volume = float.Parse(PlayerPrefs.GetString("effect"), System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
         }
