@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's services that Program's scripts call: Debug, Application, Screen,
-// Resources and TextAsset, PlayerPrefs (kept in a file), SceneManager, Input (fed by the host),
+// Resources and TextAsset, PlayerPrefs (kept in a file), SceneManager, Input (fed by the host), Event (OnGUI's repaint),
 // physics as spheres, Camera.main's projection, JsonUtility (handing on to Newtonsoft.Json), WWW
 // (no network here) and the inspector attributes.
 using System;
@@ -15,6 +15,7 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.WriteLine("ERROR: " + message); }
         public static void LogException(Exception e) { Console.WriteLine("EXCEPTION: " + e); }
+        public static bool isDebugBuild { get { return false; } }   // a release player
     }
 
     public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
@@ -110,6 +111,14 @@ namespace UnityEngine
     public enum KeyCode { A, C, D, E, O, Q, R }
 
     public struct Touch { public Vector2 position; }
+
+    // The GUI event that OnGUI handles: the player calls OnGUI once a frame, as its repaint.
+    public enum EventType { Repaint }
+    public class Event
+    {
+        public static Event current { get; } = new Event();
+        public EventType type { get { return EventType.Repaint; } }
+    }
 
     public static class Input
     {

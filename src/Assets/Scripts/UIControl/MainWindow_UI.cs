@@ -182,8 +182,8 @@ public class MainWindow_UI : MonoBehaviour
             }
             UIManagerData.SetRectTransformSize(remove_obj.GetComponent<RectTransform>(), scale_now);
             UIManagerData.SetRectTransformSize(remove_obj.transform.GetChild(0).GetComponent<RectTransform>(), scale_now);
-            remove_obj.GetComponent<Image>().color = new Color(1, 1, 1, Mathf.Lerp(1, 0, 0.5f));
-            remove_obj.transform.GetChild(0).GetComponent<Image>().color = new Color(1, 1, 1, Mathf.Lerp(1, 0, 0.5f));
+            remove_obj.GetComponent<Image>().color = new Color(1, 1, 1, Mathf.Lerp(remove_obj.GetComponent<Image>().color.a, 0, 0.5f));
+            remove_obj.transform.GetChild(0).GetComponent<Image>().color = new Color(1, 1, 1, Mathf.Lerp(remove_obj.transform.GetChild(0).GetComponent<Image>().color.a, 0, 0.5f));
 
             yield return new WaitForSeconds(0.02f);
         }
@@ -379,7 +379,7 @@ public class MainWindow_UI : MonoBehaviour
 
     private void Update()
     {
-        if (Input.GetKeyUp(KeyCode.Q))
+        if (Debug.isDebugBuild && Input.GetKeyUp(KeyCode.Q))
         {
             ReadChestManage._instance.AddLevelChest(1001);
             ReadChestManage._instance.AddLevelChest(1002);

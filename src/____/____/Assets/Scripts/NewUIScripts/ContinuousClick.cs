@@ -15,6 +15,7 @@ public class ContinuousClick : MonoBehaviour
     public bool is_Enter;
     public float nowfillAmount;
     public float SmoothTime;
+    private float velocity;//填充平滑的速度，按下时归零
     private bool Is_ShowSpark = false;
     [Tooltip("手指开始按下的位置")] private Vector2 touchFirst = Vector2.zero;
     [Tooltip("手指拖动的位置")] private Vector2 touchSecond = Vector2.zero;
@@ -30,6 +31,7 @@ public class ContinuousClick : MonoBehaviour
         is_begin = true;
         nowfillAmount = 0;
         SmoothTime = m_SmoothTime;
+        velocity = 0;
         FillerStrip_2.GetComponent<Image>().fillAmount = 0;
         GetComponent<Animator>().Play("TouchBegin", 0, 0);
         Guide._instence.is_onLong = true;
@@ -85,11 +87,8 @@ public class ContinuousClick : MonoBehaviour
 
     private void OnGUI()
     {
-        if (is_begin)
+        if (is_begin && Event.current.type == EventType.Repaint)
         {
-            float velocity = 0;
-    
-
             FillerStrip_2.GetComponent<Image>().fillAmount = Mathf.SmoothDamp(
                 FillerStrip_2.GetComponent<Image>().fillAmount, nowfillAmount,
                 ref velocity, SmoothTime);
