@@ -91,7 +91,7 @@ public class HandBook : MonoBehaviour
         int j = 1;
 
         List<GalaxyMapDataStruct> constellations = ReadGalaxyMapData._instance.GetAllData();
-        if (i == 0)
+        if (i < constellations.Count - 1)
         {
             return;
         }

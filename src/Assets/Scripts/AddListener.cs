@@ -198,7 +198,7 @@ public class AddListener : MonoBehaviour
                 _skillsLayer.onUnlookSkill();
                 string text = ReadTextConfig._instance.GetText("UI", "upgrades_overlord_describ") + " " + (data[1] + 1) + " " + ReadTextConfig._instance.GetText("UI", "upgrades_overlord_title");
                 string text1 = ReadTextConfig._instance.GetText("UI", "upgrades_overlord_describ");
-                CreateAndDestroy(text1);
+                CreateAndDestroy(text);
             }
         } else if (data[0] == 2)
         {

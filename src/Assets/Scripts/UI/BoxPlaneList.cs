@@ -465,9 +465,9 @@ public class BoxPlaneList : MonoBehaviour
                 MissileUpDiam = 0;
 			}else
 			{
-                MissileLastLevel_A.fillAmount = (float)MissileNowData.ATK / 100f;
-                MissileLastLevel_R.fillAmount = (float)MissileNowData.AOE / 100f;
-                MissileLastLevel_F.fillAmount = (float)MissileNowData.Frequency / 1f;
+                MissileLastLevel_A.fillAmount = (float)MissileUpData.ATK / 100f;
+                MissileLastLevel_R.fillAmount = (float)MissileUpData.AOE / 100f;
+                MissileLastLevel_F.fillAmount = (float)MissileUpData.Frequency / 1f;
                 MissileUpDiam = MissileUpData.Diamonds;
 			}
 

@@ -19,7 +19,7 @@ public class NetWorkFailed : MonoBehaviour
 
     public void OpenThisLayer()
     {
-        
+        CancelInvoke();
         ThisLayer.SetActive(true);
         MainWindow_UI._MainWindow_UI.Canvas_An.Play("NoNetTip_Start", 0, 0);
         Invoke("CloseThisLayer", 1f);

@@ -54,7 +54,7 @@ public class AutomaticMissile : MonoBehaviour {
         }
         lastMissileNumber = list.Count;
         number.text = list.Count.ToString();
-        for (int i = 0; i < list.Count - missileList.Count; i++)
+        for (int i = list.Count - missileList.Count; i > 0; i--)
         {
             GameObject missile = Instantiate(automaticMissile);
             missile.transform.SetParent(automaticMissile.transform.parent);
