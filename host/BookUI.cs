@@ -1,4 +1,4 @@
-// MainScene's canvas part: the seven-day sign-in, the handbook and the tutorial (issue: sign-in, handbook, tutorial).
+// MainScene's canvas part: the seven-day sign-in, the handbook and the tutorial.
 using System;
 using System.Collections.Generic;
 using System.Xml;

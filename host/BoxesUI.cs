@@ -1,5 +1,5 @@
 // MainScene's box column, box popups and their mask, the chest UI that reveals fragment cards, the
-// fragment box, and the ad overlay (issue: treasure boxes).
+// fragment box, and the ad overlay.
 using System;
 using System.Collections.Generic;
 using Spine;

@@ -1,4 +1,4 @@
-// MainScene's canvas part for the fight (issue: fighting for a planet): the auto-missile list, the
+// MainScene's canvas part for the fight: the auto-missile list, the
 // charge gauge, the tap effects' parent and the conquest panel; and the fight's prefabs: rockets,
 // ships, aliens, the ships' HP bar and added-people numbers, the explosion and firework effects.
 using System;

@@ -1,4 +1,4 @@
-// MainScene's canvas part: the menu panel, boosts, shop, friends, buff popup, rate popup, settings, toast (issue: menu, ads, settings, sound).
+// MainScene's canvas part: the menu panel, boosts, shop, friends, buff popup, rate popup, settings, toast.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

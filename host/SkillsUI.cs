@@ -1,5 +1,4 @@
-// MainScene's skill bar and upgrades window, the missile-upgrade popup and the skill effect prefabs
-// (issue: skills and upgrades).
+// MainScene's skill bar and upgrades window, the missile-upgrade popup and the skill effect prefabs.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
