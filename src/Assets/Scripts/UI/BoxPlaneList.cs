@@ -366,16 +366,16 @@ public class BoxPlaneList : MonoBehaviour
             }
             else
             {
-                MissileNowLevel_A.fillAmount = (float)MissileNowData.ATK / 100f;
-                MissileNowLevel_R.fillAmount = (float)MissileNowData.AOE / 100f;
-                MissileNowLevel_F.fillAmount = (float)MissileNowData.Frequency / 1f;
+                MissileNowLevel_A.fillAmount = MissileNowData.ATK / 100f;
+                MissileNowLevel_R.fillAmount = MissileNowData.AOE / 100f;
+                MissileNowLevel_F.fillAmount = MissileNowData.Frequency / 1f;
             }
 
             if (MissileLastData == null)
             {
-                MissileLastLevel_A.fillAmount = (float)MissileNowData.ATK / 100f;
-                MissileLastLevel_R.fillAmount = (float)MissileNowData.AOE / 100f;
-                MissileLastLevel_F.fillAmount = (float)MissileNowData.Frequency / 1f;
+                MissileLastLevel_A.fillAmount = MissileNowData.ATK / 100f;
+                MissileLastLevel_R.fillAmount = MissileNowData.AOE / 100f;
+                MissileLastLevel_F.fillAmount = MissileNowData.Frequency / 1f;
                 Missile_UpAd_Button.SetActive(false);
 				Missile_SureButton.SetActive(true);
                 MissileUped = true;
@@ -383,9 +383,9 @@ public class BoxPlaneList : MonoBehaviour
             }
             else
             {
-                MissileLastLevel_A.fillAmount = (float)MissileLastData.ATK / 100f;
-                MissileLastLevel_R.fillAmount = (float)MissileLastData.AOE / 100f;
-                MissileLastLevel_F.fillAmount = (float)MissileLastData.Frequency / 1f;
+                MissileLastLevel_A.fillAmount = MissileLastData.ATK / 100f;
+                MissileLastLevel_R.fillAmount = MissileLastData.AOE / 100f;
+                MissileLastLevel_F.fillAmount = MissileLastData.Frequency / 1f;
                 MissileUpDiam = MissileLastData.Diamonds;
                 StartCoroutine("Countdown");
             }
@@ -450,24 +450,24 @@ public class BoxPlaneList : MonoBehaviour
                 MissileNowLevel_F.fillAmount = 0;
 			}else
 			{
-				MissileNowLevel_A.fillAmount = (float)MissileNowData.ATK/100f;
-                MissileNowLevel_R.fillAmount = (float)MissileNowData.AOE / 100f;
-                MissileNowLevel_F.fillAmount = (float)MissileNowData.Frequency / 1f;
+				MissileNowLevel_A.fillAmount = MissileNowData.ATK/100f;
+                MissileNowLevel_R.fillAmount = MissileNowData.AOE / 100f;
+                MissileNowLevel_F.fillAmount = MissileNowData.Frequency / 1f;
 			}
 
 
 			if(MissileUpData == null)
 			{
-                MissileLastLevel_A.fillAmount = (float)MissileNowData.ATK / 100f;
-                MissileLastLevel_R.fillAmount = (float)MissileNowData.AOE / 100f;
-                MissileLastLevel_F.fillAmount = (float)MissileNowData.Frequency / 1f;
+                MissileLastLevel_A.fillAmount = MissileNowData.ATK / 100f;
+                MissileLastLevel_R.fillAmount = MissileNowData.AOE / 100f;
+                MissileLastLevel_F.fillAmount = MissileNowData.Frequency / 1f;
                 MissileUped = true;
                 MissileUpDiam = 0;
 			}else
 			{
-                MissileLastLevel_A.fillAmount = (float)MissileUpData.ATK / 100f;
-                MissileLastLevel_R.fillAmount = (float)MissileUpData.AOE / 100f;
-                MissileLastLevel_F.fillAmount = (float)MissileUpData.Frequency / 1f;
+                MissileLastLevel_A.fillAmount = MissileUpData.ATK / 100f;
+                MissileLastLevel_R.fillAmount = MissileUpData.AOE / 100f;
+                MissileLastLevel_F.fillAmount = MissileUpData.Frequency / 1f;
                 MissileUpDiam = MissileUpData.Diamonds;
 			}
 
