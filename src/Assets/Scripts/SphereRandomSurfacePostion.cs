@@ -133,7 +133,7 @@ public class SphereRandomSurfacePostion : MonoBehaviour
                 }
             }
 
-            GameObject CreateSphere = (GameObject)Instantiate(Cube, pos, Quaternion.identity);
+            GameObject CreateSphere = Instantiate(Cube, pos, Quaternion.identity);
 
             CreateSphere.transform.SetParent(transform.Find("AISpawn"));
             CreateSphere.transform.localPosition = pos;
