@@ -34,8 +34,8 @@ public class ReadBuffData : MonoBehaviour
         TextAsset Text = (TextAsset)Resources.Load(filename, typeof(TextAsset));
         doc.LoadXml(Text.text);
 
-        XmlNode httpPrefix = doc.SelectSingleNode("root");
-        ReadBuffDataNodeList = httpPrefix.ChildNodes;
+        XmlNode root = doc.SelectSingleNode("root");
+        ReadBuffDataNodeList = root.ChildNodes;
 
         ReadAllData();
     }
