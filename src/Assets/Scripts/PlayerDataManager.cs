@@ -225,8 +225,7 @@ public class PlayerDataManager : MonoBehaviour {
         AOE = overlordManage.ComputeBuff(DataStruct.Buff_Type.MISSILE_RANGE, AOE);
         AOE = galaxyMapManage.ComputeBuff(DataStruct.Buff_Type.MISSILE_RANGE, AOE);
         AOE = eventManage.ComputeBuff(DataStruct.Buff_Type.MISSILE_DAMAGEANDRANGE, AOE);
-        float _temp = System.Convert.ToInt64(_aoe * AOE);
-        return _temp;
+        return System.Convert.ToInt64(_aoe * AOE);
     }
 
     public float ComputeDFCDTime(float _frequency)
