@@ -44,14 +44,11 @@ public class SkillSaveData
         _past_pro = ComputeCDTime((float)_past_pro);
 
         System.DateTime _begine_time = System.DateTime.Now;
-        System.DateTime _past_time_1 = _past_time_str;
-        System.TimeSpan _past_ts = _begine_time - _past_time_1;
+        System.TimeSpan _past_ts = _begine_time - _past_time_str;
         _past_times += _past_ts.TotalMilliseconds * _past_pro;//计算技能CD时，游戏暂停也计算在内
 
         _past_time_str = _begine_time;//赋值修改
-        float _result = System.Convert.ToSingle(_past_times / (_cd_1 * 1000));
-
-        return _result;
+        return System.Convert.ToSingle(_past_times / (_cd_1 * 1000));
     }
     
     public float ComputeCDTime(float _cd)
