@@ -40,11 +40,11 @@ public class ChangePlanet : MonoBehaviour
             this_meshRenderer = this.GetComponent<MeshRenderer>();
             this_meshFilter = this.GetComponent<MeshFilter>();
 
-            var temp = LoadPassedPlanetRecord._instance.passedPlanetList[LoadPassedPlanetRecord._instance.passedPlanetList.Count - 1];
+            var lastPlanetID = LoadPassedPlanetRecord._instance.passedPlanetList[LoadPassedPlanetRecord._instance.passedPlanetList.Count - 1];
 
             for (int i = 0; i < PlanetMaterialConfig._Instance.PlanetConfig.Count; i++)
             {
-                if (PlanetMaterialConfig._Instance.PlanetConfig[i].PlanetID == temp)
+                if (PlanetMaterialConfig._Instance.PlanetConfig[i].PlanetID == lastPlanetID)
                 {
                     this_meshFilter.mesh = PlanetMaterialConfig._Instance.PlanetConfig[i].PlanetMesh;
                     this_meshRenderer.materials = PlanetMaterialConfig._Instance.PlanetConfig[i].Materials.ToArray();
