@@ -273,10 +273,10 @@ public class BoxSpineController : MonoBehaviour
 
         customSkin = customSkin ?? new Skin("custom skin");
         Skin defaultSkin = currentSkeleton.Data.FindSkin("default");
-        int s1 = currentSkeleton.FindSlotIndex("wupin");
-        var oldAttachment = defaultSkin.GetAttachment(s1, "wupin");
+        int slotIndex = currentSkeleton.FindSlotIndex("wupin");
+        var oldAttachment = defaultSkin.GetAttachment(slotIndex, "wupin");
         var newAttachment = oldAttachment.GetRemappedClone(Sprite_t, sourceMaterial);
-        customSkin.SetAttachment(s1, "wupin", newAttachment);
+        customSkin.SetAttachment(slotIndex, "wupin", newAttachment);
         Skin repackedSkin = new Skin("repacked skin");
         repackedSkin.Append(currentSkeleton.Data.DefaultSkin);
         repackedSkin.Append(customSkin);
