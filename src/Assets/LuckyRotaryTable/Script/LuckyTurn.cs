@@ -67,7 +67,7 @@ public class LuckyTurn : MonoBehaviour
         LunckTrunUIControl.Instance.WhiteMask.SetActive(true);
 
         int random_value = 0;
-        int random_value1 = UnityEngine.Random.Range(1, 81);
+        int diamond_random_value = UnityEngine.Random.Range(1, 81);
         int times_value = PlayerPrefs.GetInt("RangeDiamondFailedTimes", 1);
         if (times_value >= maxDiamondFaiedTimes_stand)//如果次数>=15，必定获得砖石
         {
@@ -77,7 +77,7 @@ public class LuckyTurn : MonoBehaviour
         }
         else
         {
-            if (random_value1 <= times_value)
+            if (diamond_random_value <= times_value)
             {
                 PlayerPrefs.SetInt("RangeDiamondFailedTimes", 1);
                 random_value = 0;
