@@ -159,8 +159,8 @@ public class GalaxyMapManage : MonoBehaviour {
 				}
 			}
 			if(_type == 3){
-				foreach(KeyValuePair<int,int> _Planet_id in _save_data._airShip_list){
-					if(_Planet_id.Key == _illustrated_id){
+				foreach(KeyValuePair<int,int> _kvp in _save_data._airShip_list){
+					if(_kvp.Key == _illustrated_id){
 						isChong = true;
 					}
 				}
