@@ -88,12 +88,12 @@ public class PlanetMaterialConfig : MonoBehaviour
 
         UIManagerData.Instence.NextPlanet_An();
         Guide._instence.StartGuide(6);
-        var tempMaxElectron = GalaxyMapManage._instance._save_data.GalaxyMapNumber;
-        if (tempMaxElectron == 2)
+        var tempGalaxyMapNumber = GalaxyMapManage._instance._save_data.GalaxyMapNumber;
+        if (tempGalaxyMapNumber == 2)
         {
             Guide._instence.StartGuide(8);
         }
-        if (tempMaxElectron > 2)
+        if (tempGalaxyMapNumber > 2)
         {
             PlayerPrefs.SetString("guide", 19.ToString());
             if (PlayerPrefs.GetString("firstIn") == string.Empty || PlayerPrefs.GetString("firstIn") == string.Empty || PlayerPrefs.GetString("firstIn") == null)
