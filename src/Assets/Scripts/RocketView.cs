@@ -172,14 +172,14 @@ public class RocketView : MonoBehaviour
         //所有的系数相加等于1
         float u = 1 - t;
 
-        float ut = t * t;
+        float tt = t * t;
         float uu = u * u;
         //p0的系数
         Vector3 p = uu * p0;
         //p1的系数
         p += 2 * u * t * p1;
         //p2的系数
-        p += ut * p2;
+        p += tt * p2;
         return p;
     }
     public void setTargetPosition(Vector3 _target)
