@@ -37,8 +37,8 @@ public class ReadDFData : MonoBehaviour
         TextAsset Text = (TextAsset)Resources.Load(filename, typeof(TextAsset));
         doc.LoadXml(Text.text);
 
-        XmlNode httpPrefix = doc.SelectSingleNode("root");
-        DFDataNodeList = httpPrefix.ChildNodes;
+        XmlNode root = doc.SelectSingleNode("root");
+        DFDataNodeList = root.ChildNodes;
 
         ReadAllData();
     }
