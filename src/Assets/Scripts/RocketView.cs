@@ -102,15 +102,15 @@ public class RocketView : MonoBehaviour
     }
     void Start()
     {
-        if (_type != 1 && _type != 2)
+        if (_type != (int)DataStruct.Skill_Type.AUTO_MISSILE && _type != (int)DataStruct.Skill_Type.MANUAL_MISSILE)
         {
             StartCoroutine(IntantiateLuckEffect());
         }
-        if (_type == 4)
+        if (_type == (int)DataStruct.Skill_Type.MISSILE_RAIN)
         {
             _segmentNum = (int)(_segmentNum * 1.2f);
         }
-        if (_type == 3)
+        if (_type == (int)DataStruct.Skill_Type.NUCLEAR_BOMB)
         {
             is_target_planet = true;
             TargetPosition =
@@ -204,9 +204,9 @@ public class RocketView : MonoBehaviour
 
             other.gameObject.GetComponent<PlanetView>().
             UpdateBloodNum(_range, _type, this.transform.position, Is_double);
-            if (_type <= 2 || _type == 4 || _type == 5)
+            if (_type <= (int)DataStruct.Skill_Type.MANUAL_MISSILE || _type == (int)DataStruct.Skill_Type.MISSILE_RAIN || _type == (int)DataStruct.Skill_Type.HIGH_EXPLOSIVE_BOMB)
             {
-                if (_type == 5)
+                if (_type == (int)DataStruct.Skill_Type.HIGH_EXPLOSIVE_BOMB)
                 {
                     ShowSkillHDF();
                 }
@@ -215,16 +215,16 @@ public class RocketView : MonoBehaviour
                     ShowBommDF();
                 }
                 //播放飞弹撞击音效
-                if (_type == 1 || _type == 4 || _type == 5)
+                if (_type == (int)DataStruct.Skill_Type.AUTO_MISSILE || _type == (int)DataStruct.Skill_Type.MISSILE_RAIN || _type == (int)DataStruct.Skill_Type.HIGH_EXPLOSIVE_BOMB)
                 {
                     PlayAutoBoomEffect();
                 }
-                if (_type == 2)
+                if (_type == (int)DataStruct.Skill_Type.MANUAL_MISSILE)
                 {
                     PlayMouseBoomEffect();
                 }
             }
-            if (_type == 3)
+            if (_type == (int)DataStruct.Skill_Type.NUCLEAR_BOMB)
             {
                 ShowSkillBommDF();
                 _range_change = 5;
@@ -244,9 +244,9 @@ public class RocketView : MonoBehaviour
             .changeBloodNum(-_attack, _type, this.transform.position, Is_double);
             int _as_size =
             other.gameObject.GetComponent<AirShipView>()._air_data.Size;
-            if (_type <= 2 || _type == 4 || _type == 5)
+            if (_type <= (int)DataStruct.Skill_Type.MANUAL_MISSILE || _type == (int)DataStruct.Skill_Type.MISSILE_RAIN || _type == (int)DataStruct.Skill_Type.HIGH_EXPLOSIVE_BOMB)
             {
-                if (_type == 5)
+                if (_type == (int)DataStruct.Skill_Type.HIGH_EXPLOSIVE_BOMB)
                 {
                     ShowSkillHDF();
                 }
@@ -254,16 +254,16 @@ public class RocketView : MonoBehaviour
                 {
                     ShowAirShipDFBoom(_as_size);
                 }
-                if (_type == 1 || _type == 4 || _type == 5)
+                if (_type == (int)DataStruct.Skill_Type.AUTO_MISSILE || _type == (int)DataStruct.Skill_Type.MISSILE_RAIN || _type == (int)DataStruct.Skill_Type.HIGH_EXPLOSIVE_BOMB)
                 {
                     PlayAutoBoomEffect();
                 }
-                if (_type == 2)
+                if (_type == (int)DataStruct.Skill_Type.MANUAL_MISSILE)
                 {
                     PlayMouseBoomEffect();
                 }
             }
-            if (_type == 3)
+            if (_type == (int)DataStruct.Skill_Type.NUCLEAR_BOMB)
             {
                 ShowSkillBommDFKZ();
             }
@@ -278,10 +278,10 @@ public class RocketView : MonoBehaviour
         GameObject.Find("星球").
         GetComponent<PlanetView>().
         UpdateBloodNum(_range, _type, this.transform.position, Is_double);
-        if (_type <= 2 || _type == 4 || _type == 5)
+        if (_type <= (int)DataStruct.Skill_Type.MANUAL_MISSILE || _type == (int)DataStruct.Skill_Type.MISSILE_RAIN || _type == (int)DataStruct.Skill_Type.HIGH_EXPLOSIVE_BOMB)
         {
             //播放撞击特效
-            if (_type == 5)
+            if (_type == (int)DataStruct.Skill_Type.HIGH_EXPLOSIVE_BOMB)
             {
                 ShowSkillHDF();
             }
@@ -290,17 +290,17 @@ public class RocketView : MonoBehaviour
                 ShowBommDF();
             }
             //播放爆照音效
-            if (_type == 1 || _type == 4 || _type == 5)
+            if (_type == (int)DataStruct.Skill_Type.AUTO_MISSILE || _type == (int)DataStruct.Skill_Type.MISSILE_RAIN || _type == (int)DataStruct.Skill_Type.HIGH_EXPLOSIVE_BOMB)
             {
                 PlayAutoBoomEffect();
             }
 
-            if (_type == 2)
+            if (_type == (int)DataStruct.Skill_Type.MANUAL_MISSILE)
             {
                 PlayMouseBoomEffect();
             }
         }
-        if (_type == 3)
+        if (_type == (int)DataStruct.Skill_Type.NUCLEAR_BOMB)
         {
             ShowSkillBommDF();
         }
