@@ -35,7 +35,7 @@ public class SkillLaser : MonoBehaviour {
             _all_time += Time.deltaTime;
             if(_all_time >= _atk_time){
                 _all_time = 0f;
-                PlanetView._Instance.UpdateBloodNum(_atk_number,6,_target_obj.transform.position,false);
+                PlanetView._Instance.UpdateBloodNum(_atk_number,(int)Skill_Type.LASER,_target_obj.transform.position,false);
             }
             //目标朝向激光
             transform.LookAt(_target_obj.transform.position);
