@@ -39,8 +39,8 @@ public class ReadChestData : MonoBehaviour
         TextAsset Text = (TextAsset)Resources.Load(filename, typeof(TextAsset));
         doc.LoadXml(Text.text);
 
-        XmlNode httpPrefix = doc.SelectSingleNode("root");
-        ChestDataNodeList = httpPrefix.ChildNodes;
+        XmlNode root = doc.SelectSingleNode("root");
+        ChestDataNodeList = root.ChildNodes;
 
         ReadAllData();
     }
