@@ -27,18 +27,18 @@ public class UnlockDFManager : MonoBehaviour
     public void UpDFLevel(string _key)
     {
         int _temp_Level = 0;
-        bool _Overlord = false;
+        bool _found = false;
         foreach (DataStruct.DFJsonDataStruct item in dFJsonDataStructs)
         {           
             if (item.Key == _key)
             {
                 item.Level++;
                 _temp_Level = item.Level;
-                _Overlord = true;
+                _found = true;
                 break;
             }
         }
-        if (!_Overlord)
+        if (!_found)
         {
             //添加新炮塔
             //如果之前没有炮塔，则是第一个炮塔
@@ -50,11 +50,11 @@ public class UnlockDFManager : MonoBehaviour
                 SDKFuc.instance.LogEvent("UnLockMissilePeople", _data1);
             }
 
-            DataStruct.DFJsonDataStruct overlordSaveData = new DataStruct.DFJsonDataStruct();
-            overlordSaveData.Key = _key;
-            overlordSaveData.Level = 1;
-            overlordSaveData.Piece = 0;
-            dFJsonDataStructs.Add(overlordSaveData);
+            DataStruct.DFJsonDataStruct newDFData = new DataStruct.DFJsonDataStruct();
+            newDFData.Key = _key;
+            newDFData.Level = 1;
+            newDFData.Piece = 0;
+            dFJsonDataStructs.Add(newDFData);
             _temp_Level = 1;
             //上报数据有解锁任意类型炮塔的用户人数
             Dictionary<string, string> _data = new Dictionary<string, string>();
@@ -81,25 +81,25 @@ public class UnlockDFManager : MonoBehaviour
     public void AddDFFragment(string _key, int _number)
     {
 
-        bool _Overlord = false;
+        bool _found = false;
 
         for (int i = 0; i < dFJsonDataStructs.Count; i++)
         {
             if (dFJsonDataStructs[i].Key == _key)
             {
                 dFJsonDataStructs[i].Piece += _number;
-                _Overlord = true;
+                _found = true;
             }
         }
 
-        if (!_Overlord)
+        if (!_found)
         {
             //添加新炮塔
-            DataStruct.DFJsonDataStruct overlordSaveData = new DataStruct.DFJsonDataStruct();
-            overlordSaveData.Key = _key;
-            overlordSaveData.Level = 0;
-            overlordSaveData.Piece = _number;
-            dFJsonDataStructs.Add(overlordSaveData);
+            DataStruct.DFJsonDataStruct newDFData = new DataStruct.DFJsonDataStruct();
+            newDFData.Key = _key;
+            newDFData.Level = 0;
+            newDFData.Piece = _number;
+            dFJsonDataStructs.Add(newDFData);
 
         }
 
@@ -133,7 +133,7 @@ public class UnlockDFManager : MonoBehaviour
         _temp_cannon.CurrentLevel = DFData.Level;
         _temp_cannon.CurrentCD_time = DFData.Frequency;
         _temp_cannon.CurrentKey = DFData.Key;
-        bool _temp_overlord = false;
+        bool _temp_found = false;
         for (int i = 0; i < unlockDF_28ControllerList.Count; i++)
         {
             if (unlockDF_28ControllerList[i].CurrentKey == _temp_cannon.CurrentKey)
@@ -143,11 +143,11 @@ public class UnlockDFManager : MonoBehaviour
                 unlockDF_28ControllerList[i].CurrentLevel = _temp_cannon.CurrentLevel;
                 unlockDF_28ControllerList[i].CurrentCD_time = _temp_cannon.CurrentCD_time;
                 unlockDF_28ControllerList[i].CurrentKey = _temp_cannon.CurrentKey;
-                _temp_overlord = true;
+                _temp_found = true;
                 break;
             }
         }
-        if (!_temp_overlord)
+        if (!_temp_found)
         {
             UnlockDF_28Controller _unlockDF_28Controller = this.gameObject.AddComponent<UnlockDF_28Controller>();
             _unlockDF_28Controller.CurrentAttack = _temp_cannon.CurrentAttack;
