@@ -67,9 +67,9 @@ public class DayView : MonoBehaviour
     }
     private void UpdatePictureAndNumber(int id)
     {
-        LogInRewardStruct rewardData1 = LoadLogInRewardData._instance.SelectLogInRewardDataByID(id);
-        List<int> type = rewardData1.Type;
-        List<int> num = rewardData1.Num;
+        LogInRewardStruct rewardData = LoadLogInRewardData._instance.SelectLogInRewardDataByID(id);
+        List<int> type = rewardData.Type;
+        List<int> num = rewardData.Num;
 
         if (type.Count == 1)
         {
