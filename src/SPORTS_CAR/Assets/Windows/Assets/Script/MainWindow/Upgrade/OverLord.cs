@@ -32,8 +32,8 @@ public class OverLord : MonoBehaviour {
     /// </summary>
     public void SetData()
     {
-        String localPathT = "TreasureBox_UI/UpOverloadIcon/" + _data.ID;
-        picture.sprite = Resources.Load<Sprite>(localPathT);
+        String localPath = "TreasureBox_UI/UpOverloadIcon/" + _data.ID;
+        picture.sprite = Resources.Load<Sprite>(localPath);
 
         level.text = "L" + _data.level;
         try
