@@ -376,9 +376,9 @@ public class UIManagerData : MonoBehaviour
 
     public void Schedule()
     {
-        float AllNumber = startNowNumber * 1f / startAllNumber;
-        float Start = 0f;
-        _uiScene.NumberProgressBar.fillAmount = Mathf.SmoothDamp(_uiScene.NumberProgressBar.fillAmount, AllNumber, ref Start, 0.2f);
+        float targetFill = startNowNumber * 1f / startAllNumber;
+        float velocity = 0f;
+        _uiScene.NumberProgressBar.fillAmount = Mathf.SmoothDamp(_uiScene.NumberProgressBar.fillAmount, targetFill, ref velocity, 0.2f);
     }
 
     /// <summary>
