@@ -19,8 +19,7 @@ public class Skill_boom : MonoBehaviour {
         state = 0;
         _df_obj = null;
 
-        string _path = _move_path;
-        MovePathIn(this.gameObject, _path, 5.5f);
+        MovePathIn(this.gameObject, _move_path, 5.5f);
         _df_obj = Resources.Load("Prefab/Rocket/1001") as GameObject;
 	}
 

@@ -19,8 +19,7 @@ public class DiamondDrop : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.E))
         {
-            Vector3 temp = center.position;
-            Vector3 t = transform.InverseTransformPoint(temp);
+            Vector3 t = transform.InverseTransformPoint(center.position);
             MoveObj.localPosition = new Vector2(t.x, t.y);
         }
 

@@ -19,8 +19,7 @@ public class Skill_DF : MonoBehaviour {
     void Start () {
         state = 0;
         _df_obj = null;
-        string _path = _move_path;
-        MovePathIn(gameObject,_path,8.5f);
+        MovePathIn(gameObject,_move_path,8.5f);
         EffectSoundManager._EffectSoundManager.PlayMusic(EffectSoundType.EFFECTSKILLLSPACECRAFETEAM, 2, false);
         _df_obj = Resources.Load("Prefab/Skill/"+_df_name) as GameObject;
         SkillSaveData _skill_data = null;

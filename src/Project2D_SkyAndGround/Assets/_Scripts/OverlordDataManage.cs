@@ -191,8 +191,7 @@ public class OverlordDataManage : MonoBehaviour
     //获取霸主升级所需花费
     public long GetOverLordGold()
     {
-        long _gold = ReadOverlordData._instance.GetDataByLevel(_save_data.Overlord_Level + 1).Gold;
-        return _gold;
+        return ReadOverlordData._instance.GetDataByLevel(_save_data.Overlord_Level + 1).Gold;
     }
 
     // ** Buff计算 改变此类型受到的buff**//
