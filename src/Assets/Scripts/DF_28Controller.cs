@@ -154,7 +154,7 @@ public class DF_28Controller : MonoBehaviour
                         int _rocket_index = UnityEngine.Random.Range(0, this.transform.childCount);
                         GameObject _rocket = GameObject.Instantiate(DF_Rocket_Finger, this.transform.GetChild(_rocket_index).position, Quaternion.identity) as GameObject;
                         RocketView _rv = _rocket.GetComponent<RocketView>();
-                        _rv._type = 2;
+                        _rv._type = (int)DataStruct.Skill_Type.MANUAL_MISSILE;
                         _rv._attack = _used_attack;
                         _rv._range = _used_aoe;
                         _rv.Is_double = Is_damage_DF;
@@ -372,7 +372,7 @@ public class DF_28Controller : MonoBehaviour
         int _rocket_index = UnityEngine.Random.Range(0, this.transform.childCount);
         GameObject _rocket = GameObject.Instantiate(_df_obj, this.transform.GetChild(_rocket_index).position, Quaternion.identity) as GameObject;
         RocketView _rv = _rocket.GetComponent<RocketView>();
-        _rv._type = 2;
+        _rv._type = (int)DataStruct.Skill_Type.MANUAL_MISSILE;
         _rv.setTargetPosition(hitResult.point * 0.8f);
         _rv._attack = _used_attack;
         _rv._range = _used_aoe;
@@ -386,7 +386,7 @@ public class DF_28Controller : MonoBehaviour
         int _rocket_index = UnityEngine.Random.Range(0, this.transform.childCount);
         GameObject _rocket = GameObject.Instantiate(_df_obj, this.transform.GetChild(_rocket_index).position, Quaternion.identity) as GameObject;
         RocketView _rv = _rocket.GetComponent<RocketView>();
-        _rv._type = 2;
+        _rv._type = (int)DataStruct.Skill_Type.MANUAL_MISSILE;
         _rv._attack = _used_attack;
         _rv._range = _used_aoe;
         _rv.Is_double = Is_damage_DF;
@@ -399,7 +399,7 @@ public class DF_28Controller : MonoBehaviour
         int _rocket_index = UnityEngine.Random.Range(0, this.transform.childCount);
         GameObject _rocket = GameObject.Instantiate(_df_obj, this.transform.GetChild(_rocket_index).position, Quaternion.identity) as GameObject;
         RocketView _rv = _rocket.GetComponent<RocketView>();
-        _rv._type = 2;
+        _rv._type = (int)DataStruct.Skill_Type.MANUAL_MISSILE;
         _rv._attack = _used_attack;
         _rv._range = _used_aoe;
         _rv.Is_double = Is_damage_DF;

@@ -85,8 +85,8 @@ public class Skill_DF : MonoBehaviour {
             _obj1.transform.SetParent(GameObject.Find("DF_28Parent").transform);
             _obj.AddComponent<RocketView>();
             _obj1.AddComponent<RocketView>();
-            _obj.GetComponent<RocketView>()._type = 5;
-            _obj1.GetComponent<RocketView>()._type = 5;
+            _obj.GetComponent<RocketView>()._type = (int)Skill_Type.HIGH_EXPLOSIVE_BOMB;
+            _obj1.GetComponent<RocketView>()._type = (int)Skill_Type.HIGH_EXPLOSIVE_BOMB;
             _obj.GetComponent<RocketView>()._attack = _atk_number;
             _obj.GetComponent<RocketView>()._range = _aoe_number;
             _obj1.GetComponent<RocketView>()._attack = _atk_number;
@@ -109,7 +109,7 @@ public class Skill_DF : MonoBehaviour {
             GameObject _obj = transform.Find("DF_0").gameObject;
             _obj.transform.SetParent(GameObject.Find("DF_28Parent").transform);
             _obj.AddComponent<RocketView>();
-            _obj.GetComponent<RocketView>()._type = 3;
+            _obj.GetComponent<RocketView>()._type = (int)Skill_Type.NUCLEAR_BOMB;
             _obj.GetComponent<RocketView>()._attack = _atk_number;
             _obj.GetComponent<RocketView>()._range = _aoe_number;
         }
@@ -123,7 +123,7 @@ public class Skill_DF : MonoBehaviour {
             PlaySkillEffect();
             GameObject DF_28Obj = Instantiate(_df_obj,this.transform.position,Quaternion.identity);
             DF_28Obj.transform.SetParent(GameObject.Find("DF_28Parent").transform);
-            DF_28Obj.GetComponent<RocketView>()._type = 4;
+            DF_28Obj.GetComponent<RocketView>()._type = (int)Skill_Type.MISSILE_RAIN;
             DF_28Obj.GetComponent<RocketView>()._attack = _atk_number;
             DF_28Obj.GetComponent<RocketView>()._range = _aoe_number;
         }
