@@ -83,41 +83,41 @@ public class EffectSoundManager : MonoBehaviour
     //删除AudioSource
     private void DeletAudioSound()
     {
-        AudioSource tempIocn = null;
+        AudioSource tempSource = null;
 
         foreach (KeyValuePair<AudioSource, int> item in audioAource)
         {
             if (!item.Key.isPlaying)
             {
-                tempIocn = item.Key;
+                tempSource = item.Key;
             }
         }
-        if(tempIocn != null)
+        if(tempSource != null)
         {
-            DestroyImmediate(tempIocn);
-            audioAource.Remove(tempIocn);
+            DestroyImmediate(tempSource);
+            audioAource.Remove(tempSource);
         }
     }
     //删除AudioSource Stop的时候删除
     public void StopAudioSound(EffectSoundType SoundType)
     {
-        AudioSource tempIocn = null;
+        AudioSource tempSource = null;
         foreach (KeyValuePair<AudioSource, int> item in audioAource)
         {
             if (item.Key.clip == EffectSoundDic[SoundType].audioClip)
             {
-                tempIocn = item.Key;
+                tempSource = item.Key;
             }
         }
 
-        if (tempIocn == null)
+        if (tempSource == null)
         {
             return;
         }
-        tempIocn.loop = false;
-        tempIocn.Stop();
-        Destroy(tempIocn);
-        audioAource.Remove(tempIocn);
+        tempSource.loop = false;
+        tempSource.Stop();
+        Destroy(tempSource);
+        audioAource.Remove(tempSource);
     }
 
     // Update is called once per frame
